@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class MapMaskManager : XMonoObject 
+{
+  public static MapMaskManager Current;
+
+  public MapMaskManager()
+  {
+  }
+
+  protected override void OnAwake()
+  {
+    base.OnAwake();
+  }
+
+  protected override void OnStart()
+  {
+  }
+}

@@ -1,0 +1,10 @@
+using XUtliPoolLib;
+public class ScenePlaySubCommandCastleBuildMarket : ScenePlayStateSubCommandDevelop
+{
+	#region Override
+	public override void OnStateEnter (params object[] args)
+	{
+		base.OnStateEnter (args.AddedArray<object> (args.Length, ScenePlayStateSubCommandDevelop.Type.BuildMarket));
+	}	
+	#endregion
+}

@@ -1,0 +1,10 @@
+using XUtliPoolLib;
+public class ScenePlaySubCommandCastleHoldFestival : ScenePlayStateSubCommandDevelop
+{
+	#region Override
+	public override void OnStateEnter (params object[] args)
+	{
+		base.OnStateEnter (args.AddedArray<object> (args.Length, ScenePlayStateSubCommandDevelop.Type.HoldFestival));
+	}	
+	#endregion
+}

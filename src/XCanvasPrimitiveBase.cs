@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class XCanvasPrimitiveBase : XMonoObject {
+	protected RectTransform rectTransform;
+}
