@@ -3,7 +3,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
-using X1Script;
 
 public class CastleController : XMonoObject, CastleInfo.EventListener
 {

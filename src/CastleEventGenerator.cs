@@ -112,7 +112,7 @@ public class CastleEventGenerator : XSingleton<CastleEventGenerator>
         List<CastleInfo> castleInfoList = MapController.Current.gameInfo.castleInfoDictionary.ValuesToList();
         foreach (var castle in castleInfoList)
         {
-            if ( castle.eventType != CastleInfo.CastleEventType.None)
+            if ( castle.eventType != CastleEventGenerator.Event.None)
             {
                 continue;
             }

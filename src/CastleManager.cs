@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using X1Script;
 
 public class CastleManager : XMonoObject
 {

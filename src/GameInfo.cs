@@ -212,7 +212,7 @@ public class GameInfo : IXMemoryStream
 		}
 
 		var castleEvent = CastleEventGenerator.Instance.CreateEvent();
-		if( castleEvent.eventIdentifier != CastleEventGenerator.EVENT_DEFINITION.NONE ) {
+		if( castleEvent.eventIdentifier != CastleEventGenerator.Event.None ) {
 			if( eventListener != null ) eventListener.GameInfo_Event_RandomEventOccured(this,castleEvent);
 		}
 	}

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using X1Script;
 
 public class GameSaveDataManager : XSingletonMonoObject<GameSaveDataManager>
 {

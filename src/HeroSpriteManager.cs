@@ -1,4 +1,3 @@
-using X1Script;
 using UnityEngine;
 
 public class HeroSpriteManager : XMonoObject

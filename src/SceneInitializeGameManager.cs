@@ -48,7 +48,7 @@ public class SceneInitializeGameManager : XScene<SceneInitializeGameManager>
 			InitializeCastleInfoPathToOtherCastle();
 			break;
 		case Step.InitializeAI_LordController:
-			if(GameSettingInfoManager.Instance.prepareType == GameSettingInfoManager.PrepareGameType.LoadGame)
+			if(GameSettingInfoManager.Instance.prepareType == GameSettingInfoManager.PrepareType.LoadGame)
 			{
 				LordController.Instance.AI_PreProcessOfTurn();
 			}
@@ -57,7 +57,7 @@ public class SceneInitializeGameManager : XScene<SceneInitializeGameManager>
 		case Step.Finished:
 			if(currentRunTime >= minimumTimeToShow)
 			{
-				if(GameSettingInfoManager.Instance.prepareType == GameSettingInfoManager.PrepareGameType.NewGame)
+				if(GameSettingInfoManager.Instance.prepareType == GameSettingInfoManager.PrepareType.NewGame)
 				{
 					MapController.Current.PreProcessOfTurn();
 				}

@@ -129,7 +129,7 @@ public class ScenePlayStateAskShowBattle : ScenePlayFSMState
         {
             case SubState.AskShowBattle:
                 OnSubStateExit();
-                if (button == PopupWithTwoButtonsController.Button.Button1)
+                if (button == PopupWithTwoButtonsController.Button.Right)
                 {
                     SetState(State.ShowBattleOnMap, this.battleManager);
                 }

@@ -86,7 +86,7 @@ public class ScenePlayStatePlayerCastleSelected : ScenePlayFSMState {
 					return;
 
 				} else {
-					NoticePopupController.Current.Open("No heroes in this castle!", true);
+					NoticePopupController.Current.Open("No heroes in this castle!", true, 5.0f);
 				}
 
 				break;

@@ -62,7 +62,7 @@ public class ScenePlayStateShowBattleOnInfoCard : ScenePlayFSMState
 			if (battleManager.WinnerIsPlayer ()) {
 				BattleResultController.Current.Open (BattleResultController.TextType.Win);
 				AudioClipManager.Current.Play (AudioClipManager.AudioClipIdentifier.BattleWin);
-			} else if (battleManager.winner == BattleManager.UnitLocation.Invalid) {
+			} else if (battleManager.winner == BattleManager.Winner.None) {
 				BattleResultController.Current.Open (BattleResultController.TextType.Draw);
 				if (battleManager.GetBattleUnitGroupDefender ().PlayerTeam ()) {
 					AudioClipManager.Current.Play (AudioClipManager.AudioClipIdentifier.BattleWin);

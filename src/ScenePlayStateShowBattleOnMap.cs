@@ -83,7 +83,7 @@ public class ScenePlayStateShowBattleOnMap : ScenePlayFSMState
 			if (battleManager.WinnerIsPlayer ()) {
 				BattleResultController.Current.Open (BattleResultController.TextType.Win);
 				AudioClipManager.Current.Play (AudioClipManager.AudioClipIdentifier.BattleWin);
-			} else if (battleManager.winner == BattleManager.UnitLocation.Invalid) {
+			} else if (battleManager.winner == BattleManager.Winner.None) {
 				BattleResultController.Current.Open (BattleResultController.TextType.Draw);
 				if (battleManager.GetBattleUnitGroupDefender ().PlayerTeam ()) {
 					AudioClipManager.Current.Play (AudioClipManager.AudioClipIdentifier.BattleWin);

@@ -1,4 +1,3 @@
-using XUtliPoolLib;
 public class ScenePlaySubCommandCastleBuildFarm : ScenePlayStateSubCommandDevelop
 {
 	#region Override

@@ -1,4 +1,3 @@
-using XUtliPoolLib;
 public class ScenePlaySubCommandCastleBuildMarket : ScenePlayStateSubCommandDevelop
 {
 	#region Override

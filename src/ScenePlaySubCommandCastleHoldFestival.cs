@@ -1,4 +1,3 @@
-using XUtliPoolLib;
 public class ScenePlaySubCommandCastleHoldFestival : ScenePlayStateSubCommandDevelop
 {
 	#region Override

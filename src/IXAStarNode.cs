@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public interface IXAStarNode
+{
+	List<IXAStarNode> IXAStarNode_LinkedNodeList();
+}

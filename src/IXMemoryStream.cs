@@ -1,0 +1,6 @@
+public interface IXMemoryStream
+{
+	void WriteTo(XMemoryStream memoryStream);
+
+	void ReadFrom(XMemoryStream memoryStream);
+}
