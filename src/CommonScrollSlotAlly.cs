@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CommonScrollSlotAlly : CommonScrollSlot {
+
+} // public class CommonScrollSlotAlly : CommonScrollSlot { // end
