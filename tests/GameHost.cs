@@ -30,6 +30,18 @@ public static class GameHost
 		return screen;
 	}
 
+	// A new game of the first scenario, played up to Standby on the map.
+	public static string NewGame()
+	{
+		Start();
+		return Run("click SceneMainMenuManager OnButtonNewGameClicked", "click SceneSelectScenarioManager OnButtonScenarioClicked 0", "wait 4");
+	}
+
+	public static GameInfo Game
+	{
+		get { return MapController.Current.gameInfo; }
+	}
+
 	public static string SavedFile(string fileName)
 	{
 		return Path.Combine(Application.persistentDataPath, fileName);
