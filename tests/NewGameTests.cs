@@ -59,3 +59,75 @@ public class NewGameTests
 		Assert.Equal(ScenePlayFSMState.State.Standby, ScenePlayManager.ActiveScene.currentState);
 	}
 }
+
+public class ScenarioDataTests
+{
+	static MythScript Table(string text)
+	{
+		XMemoryStream stream = new XMemoryStream();
+		stream.Write(System.Text.Encoding.UTF8.GetBytes(text));
+		stream.Position = 0;
+		MythScript script = new MythScript();
+		script.Initialize(stream);
+		return script;
+	}
+
+	[Fact]
+	public void MythScriptReadsTabSeparatedRecordsAfterTheColumnNames()
+	{
+		MythScript script = Table("#id\tname\tlinks\r\n7\tA very long castle name\t3\t4\t0\n\n8\tB\t1\t0\t0\n");
+
+		Assert.Equal(2, script.DataCount());
+		Assert.Equal(7, script.GetDataUInt16(0, 0));
+		Assert.Equal("A very", script.GetDataString(0, 1, 6));
+		Assert.Equal("B", script.GetDataString(1, 1, 32));
+		Assert.Equal(new List<int> { 3, 4, 0 }, script.GetDataUInt16Array(0, 2, 3));
+	}
+
+	[Fact]
+	public void TheScenarioBuildsAConsistentGame()
+	{
+		GameHost.NewGame();
+		GameInfo game = GameHost.Game;
+		List<THEKING_CITY_INFO_ORIGINAL_SCENARIO> cities = XSingletonMonoObject<ScriptScenario>.Instance.GetCityInfoList(game.scenarioIdentifier);
+
+		Assert.Equal(cities.Count, game.castleInfoDictionary.Count);
+		Assert.Equal(4, game.CreateLordInfoList().Count);
+		Assert.Equal(1, game.playerLordIdentifier);
+		foreach (THEKING_CITY_INFO_ORIGINAL_SCENARIO city in cities)
+		{
+			CastleInfo castle = game.GetCastle(city.baseCityIdentifier);
+			Assert.NotNull(castle.GetLord());
+			Assert.Equal((int)city.ID_lord, castle.heroLordIdentifier);
+			Assert.Equal(city.heroIdentifierList, new List<int>(castle.heroInfoDictionary.Keys));
+			foreach (CastleInfo linked in castle.linkedCastleInfoList)
+			{
+				Assert.Contains(castle, linked.linkedCastleInfoList);
+			}
+		}
+		foreach (FreeHeroInfo free in game.CreateFreeHeroInfoList())
+		{
+			Assert.Equal(HeroInfo.State.Free, free.heroInfo.state);
+			Assert.DoesNotContain(game.castleInfoDictionary.Values, castle => castle.heroInfoDictionary.ContainsKey(free.heroInfo.identifier));
+		}
+	}
+
+	[Fact]
+	public void PathsFollowTheLinksAndCanKeepToTheKingdom()
+	{
+		GameHost.NewGame();
+		GameInfo game = GameHost.Game;
+
+		List<CastleInfo> path = MapPathFinder.Current.FindPath(game.GetCastle("Ashford"), game.GetCastle("Eastmere"), false);
+		Assert.Equal(4, path.Count);
+		Assert.Equal("Ashford", path[0].baseInfo.name);
+		Assert.Equal("Eastmere", path[3].baseInfo.name);
+		for (int index = 1; index < path.Count; index++)
+		{
+			Assert.Contains(path[index], path[index - 1].linkedCastleInfoList);
+		}
+
+		Assert.Equal(2, MapPathFinder.Current.FindPath(game.GetCastle("Ashford"), game.GetCastle("Briarwood"), true).Count);
+		Assert.Null(MapPathFinder.Current.FindPath(game.GetCastle("Ashford"), game.GetCastle("Eastmere"), true));
+	}
+}
