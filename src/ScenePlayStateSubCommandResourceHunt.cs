@@ -143,6 +143,7 @@ public class ScenePlayStateSubCommandResourceHunt : ScenePlayFSMState
         break;
       case SubState.SelectCommander:
         ButtonBackController.Current.Close();
+        ButtonConfirmController.Current.Close();
         CommandInfoCardController.Current.Close();
         CommonScrollListController.Current.Close();
         break;
