@@ -11,7 +11,7 @@ public class LordInfo : IXMemoryStream
 
 	public int maxAttackTargetKingdomCount { get; private set;}
 	public int maxAllianceTargetKingdomCount { get; private set;}
-	List<int> attackTargetLordIdentifierList;
+	List<int> attackTargetLordIdentifierList = new List<int>();
 	List<int> allianceTargetLordIdentifierList;
 
 	public LordInfo()
