@@ -205,15 +205,14 @@ public class ScenePlayManager : XScene<ScenePlayManager>,
         }
 
         this.stateStack.Set(newState, args);
+        this.oldState = this.currentState;
+        this.currentState = newState;
         this.currentStateProcessor = this.stateDictionary[newState];
 
         if (this.currentStateProcessor != null)
         {
             this.currentStateProcessor.OnStateEnter(args);
         }
-
-        this.oldState = this.currentState;
-        this.currentState = newState;
     }
 
     public void PushState(ScenePlayFSMState.State newState, params object[] args)
@@ -224,15 +223,14 @@ public class ScenePlayManager : XScene<ScenePlayManager>,
         }
 
         this.stateStack.Push(newState, args);
+        this.oldState = this.currentState;
+        this.currentState = newState;
         this.currentStateProcessor = this.stateDictionary[newState];
 
         if (this.currentStateProcessor != null)
         {
             this.currentStateProcessor.OnStateEnter(args);
         }
-
-        this.oldState = this.currentState;
-        this.currentState = newState;
     }
 
     public void PopState()
@@ -244,15 +242,14 @@ public class ScenePlayManager : XScene<ScenePlayManager>,
 
         this.stateStack.Pop();
         var stateStackNode = this.stateStack.Top();
+        this.oldState = this.currentState;
+        this.currentState = stateStackNode.state;
         this.currentStateProcessor = this.stateDictionary[stateStackNode.state];
 
         if (this.currentStateProcessor != null)
         {
             this.currentStateProcessor.OnStateEnter(stateStackNode.args);
         }
-
-        this.oldState = this.currentState;
-        this.currentState = stateStackNode.state;
     }
 
     public void PopState(params object[] newParameters)
@@ -264,15 +261,14 @@ public class ScenePlayManager : XScene<ScenePlayManager>,
 
         this.stateStack.Pop();
         var stateStackNode = this.stateStack.Top();
+        this.oldState = this.currentState;
+        this.currentState = stateStackNode.state;
         this.currentStateProcessor = this.stateDictionary[stateStackNode.state];
 
         if (this.currentStateProcessor != null)
         {
             this.currentStateProcessor.OnStateEnter(newParameters);
         }
-
-        this.oldState = this.currentState;
-        this.currentState = stateStackNode.state;
     }
 
     public void ReturnToFirstState()
@@ -283,6 +279,8 @@ public class ScenePlayManager : XScene<ScenePlayManager>,
         }
 
         var oldestNode = this.stateStack.PopToFirstState();
+        this.oldState = this.currentState;
+        this.currentState = oldestNode.state;
 
         this.currentStateProcessor = this.stateDictionary[oldestNode.state];
 

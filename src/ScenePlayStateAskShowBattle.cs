@@ -129,7 +129,7 @@ public class ScenePlayStateAskShowBattle : ScenePlayFSMState
         {
             case SubState.AskShowBattle:
                 OnSubStateExit();
-                if (button == PopupWithTwoButtonsController.Button.Right)
+                if (button == PopupWithTwoButtonsController.Button.Left)
                 {
                     SetState(State.ShowBattleOnMap, this.battleManager);
                 }
