@@ -9,9 +9,13 @@ public static class SceneTable
 	{
 		Engine.RegisterScene("SceneMainMenu", BuildSceneMainMenu);
 		Engine.RegisterScene("SceneOption", BuildSceneOption);
+		Engine.RegisterScene("SceneDonate", BuildSceneDonate);
 		Engine.RegisterScene("SceneSelectScenario", BuildSceneSelectScenario);
 		Engine.RegisterScene("ScenePlay", BuildScenePlay);
 		Engine.RegisterScene("SceneInitializeGame", BuildSceneInitializeGame);
+		Engine.RegisterScene("SceneEnding", BuildSceneEnding);
+		Engine.RegisterScene("SceneInGameMenu", BuildSceneInGameMenu);
+		Engine.RegisterScene("SceneGameLoad", BuildSceneGameLoad);
 	}
 
 	// Makes an object named after the component (or NAME), sets what the editor would set, then wakes it.
@@ -60,13 +64,15 @@ public static class SceneTable
 		return sprites;
 	}
 
+	// The array also holds the clips that the scripts play by bare number (17 and 21: diplomacy and scout answers).
 	static AudioClip[] AudioClips()
 	{
 		string[] names = Enum.GetNames(typeof(AudioClipManager.AudioClipIdentifier));
-		AudioClip[] clips = new AudioClip[names.Length];
-		for (int index = 0; index < names.Length; index++)
+		AudioClip[] clips = new AudioClip[Math.Max(names.Length, 22)];
+		for (int index = 0; index < clips.Length; index++)
 		{
-			clips[index] = new AudioClip(names[index], names[index].StartsWith("UI") ? 0.3f : 30.0f);
+			string name = index < names.Length ? names[index] : "Sound" + index;
+			clips[index] = new AudioClip(name, name.StartsWith("UI") ? 0.3f : name.StartsWith("Sound") ? 2.0f : 30.0f);
 		}
 		return clips;
 	}
@@ -186,8 +192,29 @@ public static class SceneTable
 		Make<SceneInitializeGameManager>();
 	}
 
+	// Loaded on top of ScenePlay: the play scene's AudioClipManager plays its music.
+	static void BuildSceneEnding()
+	{
+		Make<SceneEndingManager>(manager => manager.titleSpriteArray = new Sprite[] { new Sprite("EndingTitleBad"), new Sprite("EndingTitleGood") });
+	}
+
 	static void BuildSceneOption()
 	{
 		Make<SceneOptionManager>();
+	}
+
+	static void BuildSceneInGameMenu()
+	{
+		Make<SceneInGameMenuManager>();
+	}
+
+	static void BuildSceneGameLoad()
+	{
+		Make<SceneGameLoadManager>();
+	}
+
+	static void BuildSceneDonate()
+	{
+		Make<SceneDonateManager>();
 	}
 }
