@@ -27,6 +27,11 @@ public class SceneMainMenuManager : XScene<SceneMainMenuManager>
 	protected override void OnStart()
 	{
 		base.OnStart();
+		if(!initializedAdmob)
+		{
+			initializedAdmob = true;
+			XSingletonMonoObject<OptionManager>.Instance.AwakeAdmob();
+		}
 	}
 
 	protected override void OnUpdate()
@@ -80,6 +85,7 @@ public class SceneMainMenuManager : XScene<SceneMainMenuManager>
 	{
 		AudioClipManager.Current.Stop();
 		AudioClipManager.Current.Play(AudioClipManager.AudioClipIdentifier.UISelect, false);
+		checkAdditiveSceneAlive = true;
 		XSingletonMonoObject<XSceneManager>.Instance.PushScene("SceneDonate");
 	}
 
