@@ -104,6 +104,10 @@ public static class HostCommands
 			}
 			foreach (Image image in each.GetComponents<Image>())
 			{
+				if (!image.enabled)
+				{
+					continue;
+				}
 				builder.Append(each.name + ": " + (image.sprite == null ? "(none)" : image.sprite.name) + "\n");
 			}
 		}

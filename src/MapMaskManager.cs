@@ -11,6 +11,7 @@ public class MapMaskManager : XMonoObject
   protected override void OnAwake()
   {
     base.OnAwake();
+    Current = this;
   }
 
   protected override void OnStart()
