@@ -7,15 +7,15 @@ namespace UnityEngine
 {
 	public sealed class Texture2D : Object
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-
-		public int width { get; }
-		public int height { get; }
+		internal Texture2D() { }
 	}
 
 	public sealed class Sprite : Object
 	{
-		public Sprite(string name) : this(new Texture2D(100, 100), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f))
+		readonly Rect rect;
+		readonly Vector2 pivot;
+
+		public Sprite(string name) : this(new Texture2D(), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f))
 		{
 			this.name = name;
 			texture.name = name;
@@ -31,8 +31,6 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(texture, rect, pivot) { name = texture.name }; }
 
 		public Texture2D texture { get; }
-		public Rect rect { get; }
-		public Vector2 pivot { get; }
 		public float pixelsPerUnit { get { return 100f; } }
 
 		public Bounds bounds
@@ -73,7 +71,7 @@ namespace UnityEngine
 
 	public sealed class Font : Object
 	{
-		public Font(string name) { this.name = name; }
+		Font() { }
 	}
 
 	public sealed class AudioClip : Object

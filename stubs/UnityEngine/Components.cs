@@ -48,8 +48,6 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
-		public float volume { get; set; } = 1f;
-		public bool mute { get; set; }
 
 		public bool isPlaying
 		{
@@ -74,37 +72,14 @@ namespace UnityEngine
 
 	public sealed class Camera : Behaviour
 	{
-		public float orthographicSize { get; set; } = 5f;
+		const float OrthographicSize = 5f;
 
-		public static Camera main
-		{
-			get
-			{
-				Camera first = null;
-				foreach (GameObject go in Engine.objects)
-					if (!go.destroyed && go.activeInHierarchy)
-						foreach (Component c in go.components)
-							if (c is Camera camera && camera.enabled)
-							{
-								if (go.tag == "MainCamera") return camera;
-								if (first is null) first = camera;
-							}
-				return first;
-			}
-		}
-
-		float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
+		float UnitsPerPixel { get { return 2f * OrthographicSize / Screen.height; } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
 			Vector3 p = transform.position;
 			return new Vector3(p.x + (position.x - Screen.width / 2f) * UnitsPerPixel, p.y + (position.y - Screen.height / 2f) * UnitsPerPixel, p.z + position.z);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 p = transform.position;
-			return new Vector3((position.x - p.x) / UnitsPerPixel + Screen.width / 2f, (position.y - p.y) / UnitsPerPixel + Screen.height / 2f, position.z - p.z);
 		}
 	}
 

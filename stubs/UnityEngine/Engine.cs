@@ -7,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -65,7 +64,6 @@ namespace UnityEngine
 			timeScale = 1f;
 			QuitRequested = false;
 			Random.Reseed();
-			EventSystem.current.SetSelectedGameObject(null);
 		}
 
 		public static void RunFrame()
@@ -132,7 +130,7 @@ namespace UnityEngine
 
 		static void AppendTexts(GameObject go, StringBuilder sb)
 		{
-			if (!go.activeSelf) return;
+			if (!go.active) return;
 			foreach (Component c in go.components)
 				if (c is Text text && text.enabled && !string.IsNullOrEmpty(text.text))
 					sb.Append(PathOf(go)).Append(": ").Append(text.text.Replace("\r\n", " | ").Replace("\n", " | ").Replace("\r", " | ")).Append('\n');
@@ -159,7 +157,7 @@ namespace UnityEngine
 				if (b.started && Runnable(b)) Send(b, message);
 		}
 
-		internal static MethodInfo FindMessage(Type type, string name)
+		static MethodInfo FindMessage(Type type, string name)
 		{
 			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
 			if (messageCache.TryGetValue(key, out MethodInfo found)) return found;
@@ -302,7 +300,7 @@ namespace UnityEngine
 		static GameObject CloneObject(GameObject original, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject copy = new GameObject(original.name);
-			copy.SetActiveQuietly(parent is null ? false : original.activeSelf);
+			copy.active = parent is null ? false : original.active;
 			copy.tag = original.tag;
 			RectTransform from = (RectTransform)original.transform, to = (RectTransform)copy.transform;
 			to.localPosition = from.localPosition;
@@ -319,33 +317,17 @@ namespace UnityEngine
 		#endregion
 
 		#region coroutines
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, bool isInvoke)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (owner.destroyed || !owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine(owner, routine, isInvoke);
+			Coroutine co = new Coroutine(owner, routine);
 			coroutines.Add(co);
 			Step(co);
 			return co;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, bool isInvoke)
-		{
-			foreach (Coroutine co in coroutines)
-				if (ReferenceEquals(co.owner, owner) && co.isInvoke == isInvoke && (routine == null || co.routine == routine)) co.done = true;
-		}
-
-		internal static IEnumerator InvokeLater(MonoBehaviour owner, string methodName, float delay)
-		{
-			yield return new WaitForSeconds(delay);
-			MethodInfo m = FindMessage(owner.GetType(), methodName);
-			if (m == null) Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + methodName + " couldn't be called.");
-			else
-				try { m.Invoke(owner, null); }
-				catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
 		}
 
 		static void StopDeadCoroutines()
@@ -359,11 +341,9 @@ namespace UnityEngine
 			StopDeadCoroutines();
 			foreach (Coroutine co in coroutines.ToArray())
 			{
-				if (co.done || frame < co.waitFrame || time + 1e-6 < co.waitTime) continue;
+				if (co.done || frame < co.waitFrame) continue;
 				if (!(co.waitFor is null) && !co.waitFor.done) continue;
-				if (!(co.waitWww is null) && !co.waitWww.isDone) continue;
 				co.waitFor = null;
-				co.waitWww = null;
 				Step(co);
 			}
 			coroutines.RemoveAll(co => co.done);
@@ -382,9 +362,7 @@ namespace UnityEngine
 				object yielded = top.Current;
 				if (yielded is IEnumerator inner) { co.stack.Push(inner); continue; }
 				co.waitFrame = frame + 1;
-				if (yielded is WaitForSeconds wait) co.waitTime = time + wait.seconds;
-				else if (yielded is Coroutine other) co.waitFor = other;
-				else if (yielded is WWW www) co.waitWww = www;
+				if (yielded is Coroutine other) co.waitFor = other;
 				return;
 			}
 		}

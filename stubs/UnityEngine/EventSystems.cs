@@ -1,5 +1,5 @@
 // Stand-in for Unity's event system (UnityEngine.EventSystems): one EventSystem always exists; nothing
-// is selected unless a caller selects it, and its input module is the standalone (mouse) one.
+// is ever selected, and its input module is the standalone (mouse) one.
 namespace UnityEngine.EventSystems
 {
 	public sealed class StandaloneInputModule
@@ -13,10 +13,8 @@ namespace UnityEngine.EventSystems
 
 		public static EventSystem current { get; } = new EventSystem();
 
-		public GameObject currentSelectedGameObject { get; private set; }
+		public GameObject currentSelectedGameObject { get; }
 
 		public StandaloneInputModule currentInputModule { get; } = new StandaloneInputModule();
-
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 	}
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal string sceneName;
 		internal bool keep;
-		bool active = true;
+		internal bool active = true;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -33,8 +33,6 @@ namespace UnityEngine
 
 		public SceneManagement.Scene scene { get { return new SceneManagement.Scene { name = sceneName }; } }
 
-		public bool activeSelf { get { return active; } }
-
 		public bool activeInHierarchy
 		{
 			get
@@ -52,8 +50,6 @@ namespace UnityEngine
 			active = value;
 			Engine.HierarchyChanged(this, was);
 		}
-
-		internal void SetActiveQuietly(bool value) { active = value; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -83,27 +79,20 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>()
 		{
 			List<T> list = new List<T>();
-			Collect(this, list, false, true);
+			Collect(this, list);
 			return list.Count > 0 ? list[0] : MadeOnDemand<T>(this);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			List<T> list = new List<T>();
-			Collect(this, list, includeInactive, false);
-			return list.ToArray();
-		}
-
 		// the object itself always counts; a child counts when it and the objects between are active
-		static void Collect<T>(GameObject go, List<T> list, bool includeInactive, bool firstOnly)
+		static void Collect<T>(GameObject go, List<T> list)
 		{
 			foreach (Component c in go.components)
-				if (c is T found) { list.Add(found); if (firstOnly) return; }
+				if (c is T found) { list.Add(found); return; }
 			foreach (Transform child in go.transform.children)
-				if (includeInactive || child.gameObject.active)
+				if (child.gameObject.active)
 				{
-					Collect(child.gameObject, list, includeInactive, firstOnly);
-					if (firstOnly && list.Count > 0) return;
+					Collect(child.gameObject, list);
+					if (list.Count > 0) return;
 				}
 		}
 

@@ -10,7 +10,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return (float)(Engine.FrameTime * Engine.timeScale); } }
-		public static float time { get { return (float)Engine.time; } }
 		public static float realtimeSinceStartup { get { return (float)Engine.realtime; } }
 		public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = value; } }
 	}
@@ -18,7 +17,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static bool GetKeyDown(KeyCode key) { return Engine.KeyIsDown(key); }
-		public static bool GetKey(KeyCode key) { return Engine.KeyIsDown(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.mouseDown; }
 		public static bool GetMouseButton(int button) { return button == 0 && Engine.mouseHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && Engine.mouseUp; }
@@ -33,7 +31,7 @@ namespace UnityEngine
 		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323, Mouse1, Mouse2
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft }
 
 	public static class Screen
 	{
@@ -49,7 +47,7 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	public enum SystemLanguage { English, Korean }
+	public enum SystemLanguage { English }
 
 	public static class Application
 	{
@@ -108,7 +106,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 	}
 
@@ -124,7 +121,7 @@ namespace UnityEngine
 
 		internal static void Reseed() { rng = NewRandom(); }
 
-		public static float value { get { return (float)(rng.Next() / (double)(int.MaxValue - 1)); } }
+		static float value { get { return (float)(rng.Next() / (double)(int.MaxValue - 1)); } }
 
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 

@@ -12,8 +12,6 @@ namespace UnityEngine.SceneManagement
 	public sealed class AsyncOperation
 	{
 		internal AsyncOperation() { }
-
-		public bool isDone { get { return true; } }
 	}
 
 	public static class SceneManager
@@ -25,13 +23,6 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.QueueScene(sceneName, mode); }
-
-		public static bool UnloadScene(string sceneName)
-		{
-			bool loaded = Engine.scenes.Contains(sceneName);
-			Engine.UnloadScene(sceneName);
-			return loaded;
-		}
 
 		public static AsyncOperation UnloadSceneAsync(string sceneName)
 		{

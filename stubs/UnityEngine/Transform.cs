@@ -2,12 +2,11 @@
 // (no rotation). Every GameObject's transform is a RectTransform, whose anchoredPosition is its local
 // x, y. Find/FindChild make a missing child (active, empty, with that name): the scene and prefab files
 // that would hold it are not written.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		internal Transform parentTransform;
@@ -34,13 +33,9 @@ namespace UnityEngine
 			return new Vector3(b.x != 0 ? a.x / b.x : fallback.x, b.y != 0 ? a.y / b.y : fallback.y, b.z != 0 ? a.z / b.z : fallback.z);
 		}
 
-		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
-
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
-
-		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		public void SetParent(Transform parent) { SetParent(parent, true); }
 

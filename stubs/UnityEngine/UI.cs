@@ -24,7 +24,6 @@ namespace UnityEngine.UI
 	public sealed class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
-		public float fillAmount { get; set; } = 1f;
 	}
 
 	public sealed class Button : MonoBehaviour
@@ -34,7 +33,6 @@ namespace UnityEngine.UI
 			readonly List<Action> listeners = new List<Action>();
 
 			public void AddListener(Action call) { listeners.Add(call); }
-			public void RemoveAllListeners() { listeners.Clear(); }
 			public void Invoke() { foreach (Action call in listeners.ToArray()) call(); }
 		}
 
@@ -45,6 +43,5 @@ namespace UnityEngine.UI
 	public sealed class Outline : MonoBehaviour
 	{
 		public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-		public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
 	}
 }

@@ -2,7 +2,6 @@
 // with an error, since the stand-in has no network.
 using System;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -20,7 +19,6 @@ namespace UnityEngine
 
 		public byte[] bytes { get; }
 		public string error { get; }
-		public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
 		public int size { get { return bytes.Length; } }
