@@ -13,14 +13,11 @@ public class MoveUnitOnMapController : XMonoObject
 		BattleUnit
 	}
 
-	public Type type { get; private set; }
-
 	List<Vector2> wayPointList;
 	float speed;
 
-	public void Initialize(Type type, Sprite sprite, List<Vector2> wayPointList, float speed)
+	public void Initialize(Sprite sprite, List<Vector2> wayPointList, float speed)
 	{
-		this.type = type;
 		this.wayPointList = wayPointList;
 		this.speed = speed;
 		GetComponent<Image>().sprite = sprite;

@@ -55,7 +55,7 @@ public class MoveUnitOnMapManager : XMonoObject
 		MoveUnitOnMapController unit = unitObject.GetComponent<MoveUnitOnMapController>();
 		unit.name = type.ToString() + " from " + castleFrom.name + " to " + castleTo.name;
 		unit.transform.AttachTo(MapController.Current.transform.FindChild("MoveUnitLayer"));
-		unit.Initialize(type, unitSprites[(int)type], wayPointList, speed);
+		unit.Initialize(unitSprites[(int)type], wayPointList, speed);
 		movingUnitList.Add(unit);
 	}
 
