@@ -77,6 +77,7 @@ public class ScenePlayStatePrepareForBattle : ScenePlayFSMState {
 					if (this.prepareSoundController != null) {
 						this.prepareSoundController.Stop();
 					}
+					this.battleManager.ReturnDataToCastle(this.battleManager.CreateBattleUnitList());
 					this.ReturnToPreviousState();
 				} else {
 					this.SetState(State.PrepareForBattle, this.battleManager, null);

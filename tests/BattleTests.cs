@@ -112,6 +112,22 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void BackOnTheAttackersPrepareCardLeavesTheDefenderAsItWas()
+	{
+		GameHost.NewGame();
+		CastleInfo coldwater = Castle("Coldwater");
+		int soldiers = coldwater.ArmyAmount(), food = coldwater.parameterInfo.food, wall = coldwater.parameterInfo.castleWall, heroes = coldwater.heroInfoDictionary.Count;
+		GameHost.Run("click Ashford OnCastleSelected", "click ButtonMilitary", "click ButtonMilitary_Fight", "click Coldwater OnCastleSelected", "click ButtonConfirmController");
+		Assert.Equal(ScenePlayFSMState.State.PrepareForBattle, State);
+
+		GameHost.Run("click ButtonBackController");
+		Assert.Equal(soldiers, coldwater.ArmyAmount());
+		Assert.Equal(food, coldwater.parameterInfo.food);
+		Assert.Equal(wall, coldwater.parameterInfo.castleWall);
+		Assert.Equal(heroes, coldwater.heroInfoDictionary.Count);
+	}
+
+	[Fact]
 	public void DefenderStrikesFirstTurnsCountBothStrikesAndTenTurnsWithoutAWinnerAreADraw()
 	{
 		GameHost.NewGame();
