@@ -1784,6 +1784,7 @@ public class CastleInfo
 			fleeArmyInfo.amount = (int)(UnityEngine.Random.Range(fleeArmyInfo.amount*0.1f, fleeArmyInfo.amount));
 			
 			castleDestination.Merge(fleeArmyInfo, false);
+			armyInfo.amount -= fleeArmyInfo.amount;
 		}
 	}
 	

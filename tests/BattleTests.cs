@@ -245,6 +245,17 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void SoldiersThatFleeAFallenCastleLeaveIt()
+	{
+		GameHost.NewGame();
+		LordInfo berengar = GameHost.Game.GetLordInfo(2);
+		int soldiers = berengar.ArmyAmount();
+
+		Castle("Coldwater").RunsAwayFromCurrentCastle();
+		Assert.Equal(soldiers, berengar.ArmyAmount());
+	}
+
+	[Fact]
 	public void AHeldCastleGetsItsArmyBackAndTheBeatenAttackersCommanderGoesHome()
 	{
 		GameHost.NewGame();
