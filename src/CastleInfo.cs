@@ -2421,6 +2421,7 @@ public class CastleInfo
 			castleDestination.SetRuleByPlayer();
 		}
 		
+		this.UpdateRuler();
 		castleDestination.UpdateRuler();
 
 		this.eventListener.CastleInfo_Event_HeroMovedOut(heroIdentifier);

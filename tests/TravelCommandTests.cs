@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -87,6 +88,18 @@ public class TravelCommandTests
 		Assert.DoesNotContain(5, Castle(1).heroInfoDictionary.Keys);
 		Assert.Equal(2, Castle(1).actionPoint);
 		Assert.Contains("CastleInfoCardController/TextHeroes: 3", GameHost.Run("click Briarwood OnCastleSelected"));
+	}
+
+	[Fact]
+	public void TheCastleARulerLeavesIsRuledByAHeroLeftOrByNone()
+	{
+		GameHost.NewGame();
+		Castle(1).MoveHeroTo(Castle(2), new List<int> { 1, 5 });
+		Assert.Equal(6, Castle(1).heroRulerIdentifier);
+		Assert.Equal(1, Castle(2).heroRulerIdentifier);
+
+		Castle(1).MoveHeroTo(Castle(2), 6);
+		Assert.Equal(HeroInfo.HeroIdentifierNone(), Castle(1).heroRulerIdentifier);
 	}
 
 	[Fact]
