@@ -166,6 +166,10 @@ public class MapController : XMonoObject, GameInfo.EventListener
 		XSingletonMonoObject<LordController>.Instance.AI_PreProcessOfTurn();
 		CalenderController.Current.UpdateDate(gameInfo.dateInfo);
 		CastleManager.Current.UpdateIconRuledByPlayer();
+		if (PlayerLordInfoCardController.Current.Active())
+		{
+			PlayerLordInfoCardController.Current.Open();
+		}
 	}
 
 	public void PostProcessOfTurn()

@@ -22,6 +22,9 @@ public class NewGameTests
 		Assert.Contains("ButtonTurnOverController: Turn Over", screen);
 		Assert.Contains("ButtonOptionController: Option", screen);
 		Assert.Contains("PlayerLordInfoCardController/TextName: Aldric", screen);
+		LordInfo player = GameHost.Game.GetLordInfo(GameHost.Game.playerLordIdentifier);
+		Assert.Contains("PlayerLordInfoCardController/TextGold: " + player.TotalGold() + "\n", screen);
+		Assert.Contains("PlayerLordInfoCardController/TextFood: " + player.TotalFood() + "\n", screen);
 		Assert.Equal(ScenePlayFSMState.State.Standby, ScenePlayManager.ActiveScene.currentState);
 
 		string images = GameHost.Run("images");
