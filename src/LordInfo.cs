@@ -81,6 +81,7 @@ public class LordInfo : IXMemoryStream
 	{
 		if (politicsInfoDictionay.ContainsKey(lordIdentifier) == true)
 			politicsInfoDictionay.Remove(lordIdentifier);
+		enemyKingdomDangerDictionary.Remove(lordIdentifier);
 	}
 
 	public PoliticsInfo GetPoliticsInfo(CastleInfo castleInfo)
@@ -435,7 +436,7 @@ public class LordInfo : IXMemoryStream
 		}
 	};
 
-	Dictionary<int, KingdomDanger> enemyKingdomDangerDictionary;
+	Dictionary<int, KingdomDanger> enemyKingdomDangerDictionary = new Dictionary<int, KingdomDanger>();
 	List<KingdomDanger> sortedEnemyKingdomDangerList;
 
 	public void AI_Begin()

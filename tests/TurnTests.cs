@@ -325,6 +325,22 @@ public class TurnTests
 	}
 
 	[Fact]
+	public void ALordRemovedDuringAnotherLordsTurnLeavesItsKingdomPolicy()
+	{
+		GameHost.NewGame();
+		LordInfo lord = GameHost.Game.GetLordInfo(3);
+		Lords.AI_Begin(lord);
+		Lords.AI_UpdateKingdomCastlesDanager();
+		Lords.AI_UpdateEnemyKingdomInfo();
+		Assert.Equal(new List<int> { 2 }, lord.AI_CreateAllianceTargetLordIdentifierList());
+
+		GameHost.Game.RemoveLord(2);
+		Lords.AI_UpdateEnemyKingdomInfo();
+		Assert.DoesNotContain(2, lord.AI_CreateAllianceTargetLordIdentifierList());
+		Assert.DoesNotContain(2, lord.AI_CreateAttackTargetLordIdentifierList());
+	}
+
+	[Fact]
 	public void AttackTargetsAreTheLinkedEnemyCastlesSortedBySuccessRatio()
 	{
 		GameHost.NewGame();
