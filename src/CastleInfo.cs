@@ -1313,7 +1313,7 @@ public class CastleInfo
 			return false;
 		}
 		
-		if(this.FoodForPerformanceBattle() < 1.0f)
+		if(this.BattlePerformCountWithCurrentFood() < 1.0f)
 		{
 			return true;
 		}
@@ -1745,7 +1745,7 @@ public class CastleInfo
 
 	public bool									FoodIsEnoughForArmyForBattle	(int battleCount)
 	{
-		if(ArmyInfo.ConsumeFoodPerBattle(ArmyAmount()) * battleCount >= this.parameterInfo.food)
+		if(ArmyInfo.ConsumeFoodPerBattle(ArmyAmount()) * battleCount <= this.parameterInfo.food)
 		{
 			return true;
 		}

@@ -53,11 +53,12 @@ public class DateInfo : IXMemoryStream
 	// public
 
 	public SEASON Season() {
-		int month = (int)this.month + 1;
+		// March, the first month of spring, counts as 0
+		int month = (int)this.month + 10;
 		if( month >= 12 ) {
 			month -= 12;
 		}
-		month /= 4;
+		month /= 3;
 		return (SEASON)month;
 	}
 	public void Update() {

@@ -18,7 +18,7 @@ public class NewGameTests
 		screen = GameHost.Run("wait 4");
 		Assert.StartsWith("scenes: ScenePlay\n", screen);
 		Assert.Contains("MessageBarController: Select your castle to command", screen);
-		Assert.Contains("CalenderController: Summer Apr AD 1200", screen);
+		Assert.Contains("CalenderController: Spring Apr AD 1200", screen);
 		Assert.Contains("ButtonTurnOverController: Turn Over", screen);
 		Assert.Contains("ButtonOptionController: Option", screen);
 		Assert.Contains("PlayerLordInfoCardController/TextName: Aldric", screen);

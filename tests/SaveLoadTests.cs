@@ -136,7 +136,7 @@ public class SaveLoadTests
 		Assert.Contains("Autosave : Saved game", GameHost.Run("click SceneMainMenuManager OnButtonLoadGameClicked"));
 		GameHost.Run("key Escape");
 		string screen = LoadFromMainMenu(0);
-		Assert.Contains("CalenderController: Summer Apr AD 1200", screen);
+		Assert.Contains("CalenderController: Spring Apr AD 1200", screen);
 		Assert.Equal(played, Dump(GameHost.Game));
 	}
 }

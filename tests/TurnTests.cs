@@ -105,7 +105,7 @@ public class TurnTests
 		}
 		string screen = GameHost.Run("wait 1");
 		Assert.Equal(ScenePlayFSMState.State.Standby, State);
-		Assert.Contains("CalenderController: Summer May AD 1200", screen);
+		Assert.Contains("CalenderController: Spring May AD 1200", screen);
 		Assert.Contains("MessageBarController: Select your castle to command", screen);
 		Assert.Contains("ButtonTurnOverController: Turn Over", screen);
 		foreach (CastleInfo castle in GameHost.Game.castleInfoDictionary.Values)
@@ -338,6 +338,17 @@ public class TurnTests
 		Lords.AI_UpdateEnemyKingdomInfo();
 		Assert.DoesNotContain(2, lord.AI_CreateAllianceTargetLordIdentifierList());
 		Assert.DoesNotContain(2, lord.AI_CreateAttackTargetLordIdentifierList());
+	}
+
+	[Fact]
+	public void ACastleBesideAnEnemyNeedsFoodWhenItsFoodDoesNotLastOneBattle()
+	{
+		GameHost.NewGame();
+		CastleInfo coldwater = GameHost.Game.GetCastle("Coldwater");
+		coldwater.parameterInfo.food = ArmyInfo.ConsumeFoodPerBattle(coldwater.ArmyAmount()) - 1;
+		Assert.True(coldwater.AI_NeedMoreFood());
+		coldwater.parameterInfo.food++;
+		Assert.False(coldwater.AI_NeedMoreFood());
 	}
 
 	[Fact]
