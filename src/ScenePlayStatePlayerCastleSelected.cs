@@ -89,7 +89,7 @@ public class ScenePlayStatePlayerCastleSelected : ScenePlayFSMState {
 					NoticePopupController.Current.Open("No heroes in this castle!", true, 5.0f);
 				}
 
-				break;
+				return;
 			}
 		}
 

@@ -86,6 +86,7 @@ public class HomeCommandTests
 		Assert.Contains("CastleMainCommandController/ButtonRuleDirectly: Rule Directly", screen);
 		Assert.False(briarwood.RuledByPlayer());
 		Assert.Equal(ScenePlayFSMState.State.PlayerCastleSelected, State);
+		Assert.NotEqual(ScenePlayFSMState.State.SubCommand, ScenePlayManager.ActiveScene.OldState());
 		Assert.DoesNotContain("NoticePopupController", GameHost.Run("click NoticePopupController OnClicked"));
 	}
 
