@@ -246,6 +246,9 @@ public class ScenePlayStateSubCommandDiplomacyAlly : ScenePlayFSMState
             break;
 			case SubState.SelectHero:
 			{
+                // No messenger selected yet
+                this.heroMessengerIdentifier = HeroInfo.HeroIdentifierNone();
+
                 // Show Hero List
                 List<HeroInfo> heroInfoList = this.castleProcessing.castleInfo.CreateHeroInfoList();
                 CommonScrollListController.Current.Open("Select messenger");
@@ -313,6 +316,10 @@ public class ScenePlayStateSubCommandDiplomacyAlly : ScenePlayFSMState
 						// Show event
 						EventPopupController.Current.Open(HeroSpriteManager.Current.HeroSprite(this.castleTarget.castleInfo.heroLordIdentifier),
 							LordInfo.MessageWhenDenyAlly(), true, 10.0f, 21);
+					}
+					else
+					{
+						this.MoveForwardNextSubState();
 					}
 				}
 			}

@@ -141,6 +141,7 @@ public class ScenePlayStateSubCommandDiplomacyGift : ScenePlayFSMState
 			CastleManager.Current.EnableCastleCursor (CastleController.CursorColor.Yellow, true, castleTargetCandidateList);
 			break;
 		case SubState.SelectHero:
+			heroMessengerIdentifier = HeroInfo.HeroIdentifierNone ();
 			CommonScrollListController.Current.Open ("Select messenger");
 			foreach (HeroInfo heroInfo in castleProcessing.castleInfo.CreateHeroInfoList())
 			{

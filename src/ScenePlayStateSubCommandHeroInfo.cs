@@ -27,6 +27,7 @@ public class ScenePlayStateSubCommandHeroInfo : ScenePlayFSMState
 	{
 		base.OnStateExit ();
 		CommonScrollListController.Current.Close();
+		CastleInfoCardController.Current.Close ();
 		CastleManager.Current.DisableCastleCursor ();
 		ButtonBackController.Current.Close ();
 	}

@@ -187,7 +187,6 @@ public class ScenePlayStateSubCommandHeroScout : ScenePlayFSMState
 
 		switch (subState)
 		{
-			case SubState.SelectCost:
 			case SubState.ShowMoveAnimation:
 			case SubState.ShowResult:
 			{

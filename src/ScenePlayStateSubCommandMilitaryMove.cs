@@ -69,7 +69,7 @@ public class ScenePlayStateSubCommandMilitaryMove : ScenePlayFSMState
 				{
 					MoveBackToPreviousSubState();
 				}
-				else if (castleController.castleInfo.heroLordIdentifier != castleProcessing.castleInfo.heroLordIdentifier) // same kingdom check
+				else if (!castleProcessing.castleInfo.CreateLinkedCastleInfoListOfKingdom().Contains(castleController.castleInfo)) // linked castle of the same kingdom check
 				{
 					MoveBackToPreviousSubState();
 				}

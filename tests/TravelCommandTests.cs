@@ -198,8 +198,11 @@ public class TravelCommandTests
 	public void TargetsThatCannotBeChosenAreRefusedAndBackStepsOut()
 	{
 		GameHost.NewGame();
+		Castle(6).ChangeLord(1);
 		Command("Ashford", "Military", "Move");
 		Assert.Contains("CastleSubCommandController/ButtonMilitary_Move: Move", GameHost.Run("click Coldwater OnCastleSelected"));
+		// Fenwick is the player's but not linked to Ashford
+		Assert.Contains("CastleSubCommandController/ButtonMilitary_Move: Move", GameHost.Run("click ButtonMilitary_Move", "click Fenwick OnCastleSelected"));
 		GameHost.Run("key Escape", "click ButtonDiplomacy", "click ButtonDiplomacy_Gift");
 		Assert.Contains("CastleSubCommandController/ButtonDiplomacy_Gift: Gift", GameHost.Run("click Briarwood OnCastleSelected"));
 		GameHost.Run("click ButtonDiplomacy_CancelAlly");
@@ -240,6 +243,19 @@ public class TravelCommandTests
 		Assert.Matches("EventPopupController/Background/Text: (I don't|It's too|Our future|Show me)", screen);
 		Assert.False(Lord(1).IsAlliance(2) || Lord(2).IsAlliance(1));
 		Assert.Equal(64, Lord(1).Friendship(2));
+	}
+
+	[Fact]
+	public void AComputerLordsRefusedAllianceEndsItsCommand()
+	{
+		GameHost.NewGame();
+		// as ScenePlayStateCastleAI pushes it: Coldwater asks Glenholm's lord, who has no friendship for it
+		ScenePlayManager.ActiveScene.PushState(ScenePlayFSMState.State.SubCommandDiplimacyAlly, Castle(3).GetEventListenerAs<CastleController>(), Castle(7).GetEventListenerAs<CastleController>(), HeroInfo.HeroIdentifierNone());
+		Assert.Contains("Horseman from Coldwater to Glenholm: Unit", GameHost.Run("images"));
+		GameHost.Run("wait 3");
+		Assert.False(Lord(2).IsAlliance(4));
+		Assert.Equal(ScenePlayFSMState.State.Standby, ScenePlayManager.ActiveScene.currentState);
+		Assert.Equal(2, Castle(3).actionPoint);
 	}
 
 	[Fact]
