@@ -287,7 +287,7 @@ public class ArmyInfo : IXMemoryStream
 
         foreach (ArmyInfo army in armyList)
         {
-            averageTIR += army.training * army.amount / totalAmount;
+            averageTIR += (float)army.training * army.amount / totalAmount;
             if (army.training < TrainingMaxValue())
                 maxTraining = false;
         }
@@ -308,8 +308,8 @@ public class ArmyInfo : IXMemoryStream
         else
         {
             armyDestination.training =
-                (armyDestination.training * armyDestination.amount / totalAmount)
-                + (armySource.training * armySource.amount / totalAmount);
+                (armyDestination.training * armyDestination.amount
+                + armySource.training * armySource.amount) / totalAmount;
         }
 
         armyDestination.amount += armySource.amount;

@@ -53,17 +53,17 @@ public class LordInfo : IXMemoryStream
 		if (MapController.Current.gameInfo.aiAggression == GameInfo.AIAggression.Defensive)
 		{
 			maxAttackTargetKingdomCount = 1;
-			maxAllianceTargetKingdomCount = UnityEngine.Random.Range(5, 6);
+			maxAllianceTargetKingdomCount = UnityEngine.Random.Range(5, 7);
 		}
 		else if (MapController.Current.gameInfo.aiAggression == GameInfo.AIAggression.Normal)
 		{
 			maxAttackTargetKingdomCount = UnityEngine.Random.Range(1, 3);
-			maxAllianceTargetKingdomCount = UnityEngine.Random.Range(3, 4);
+			maxAllianceTargetKingdomCount = UnityEngine.Random.Range(3, 5);
 		}
 		else if (MapController.Current.gameInfo.aiAggression == GameInfo.AIAggression.Offensive)
 		{
 			maxAttackTargetKingdomCount = UnityEngine.Random.Range(3, 5);
-			maxAllianceTargetKingdomCount = UnityEngine.Random.Range(1, 2);
+			maxAllianceTargetKingdomCount = UnityEngine.Random.Range(1, 3);
 		}
 		return;
 	}

@@ -71,6 +71,7 @@ public class SceneMainMenuManager : XScene<SceneMainMenuManager>
 	{
 		AudioClipManager.Current.Stop();
 		AudioClipManager.Current.Play(AudioClipManager.AudioClipIdentifier.UISelect, false);
+		checkAdditiveSceneAlive = true;
 		XOpenMarket.OpenPublisherAppList("WeltaRa");
 	}
 
@@ -78,6 +79,7 @@ public class SceneMainMenuManager : XScene<SceneMainMenuManager>
 	{
 		AudioClipManager.Current.Stop();
 		AudioClipManager.Current.Play(AudioClipManager.AudioClipIdentifier.UISelect, false);
+		checkAdditiveSceneAlive = true;
 		XOpenMarket.OpenAppPage("com.weltara.TheKingsMini");
 	}
 
