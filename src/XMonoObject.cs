@@ -60,6 +60,8 @@ public class XMonoObject : MonoBehaviour
         if (XMonoObjectManager.Valid())
         {
             XMonoObjectManager.Instance.Register(this);
+            updateValid = XMonoObjectManager.Instance.UpdateValid();
+            touchValid = XMonoObjectManager.Instance.TouchValid();
         }
 
         OnAwake();

@@ -17,7 +17,7 @@ public class XShaderTextureColorBlender
 
 	public static void SetMaterial(Image image)
 	{
-		image.material = GetMaterial();
+		image.material = new Material(GetMaterial().shader);
 		SetBlendingColor(image.material, 1f, 1f, 1f, 0f);
 		SetOpacity(image.material, 1f);
 	}

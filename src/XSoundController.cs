@@ -87,7 +87,7 @@ public class XSoundController : XMonoObject
 
 	public bool Paused()
 	{
-		if (!Playing())
+		if (!wasPlaying)
 		{
 			return false;
 		}
@@ -101,7 +101,7 @@ public class XSoundController : XMonoObject
 	{
 		base.OnUpdate();
 
-		if (wasPlaying == true) //싫행상태의 이벤트만 수신한다
+		if (wasPlaying == true && !paused) //싫행상태의 이벤트만 수신한다
 		{
 			if (audioController.isPlaying != true)
 			{

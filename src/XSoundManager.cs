@@ -87,13 +87,13 @@ public class XSoundManager : XSingletonMonoObject<XSoundManager>, XSoundControll
 		XSoundController soundController = GetUsableSoundController();
 		soundController.SetAudioClip(audioClip);
 
-		playingSoundControllerList.Add(soundController);
-		idleSoundControllerList.Remove(soundController);
-
 		if (soundController.Playing() == true)
 		{
 			soundController.Stop();
 		}
+
+		playingSoundControllerList.Add(soundController);
+		idleSoundControllerList.Remove(soundController);
 
 		soundController.Play(loop);
 
@@ -187,7 +187,7 @@ public class XSoundManager : XSingletonMonoObject<XSoundManager>, XSoundControll
 	public void XSoundController_Event_Stopped(XSoundController controller)
 	{
 		playingSoundControllerList.Remove(controller);
-		idleSoundControllerList.Add(controller);
+		idleSoundControllerList.AddIfDoesNotContain(controller);
 	}
 
 	public void XSoundController_Event_Paused(XSoundController controller)

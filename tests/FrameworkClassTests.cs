@@ -182,7 +182,9 @@ public class FrameworkClassTests
 	{
 		GameHost.Start();
 		Image image = new GameObject("Flag").AddComponent<Image>();
+		Image other = new GameObject("Flag").AddComponent<Image>();
 		XShaderTextureColorBlender.SetMaterial(image);
+		XShaderTextureColorBlender.SetMaterial(other);
 		Assert.Equal("XLibrary/XShaderTextureColorBlending", image.material.shader.name);
 		Assert.Equal(1f, XShaderTextureColorBlender.GetOpacity(image.material));
 
@@ -192,6 +194,8 @@ public class FrameworkClassTests
 		Assert.Equal(new Color(0.5f, 0f, 0f, 0.25f), image.material.GetColor("_PremultipliedBlendingColor"));
 		Assert.Equal(0.5f, image.material.GetFloat("_OpacityForTexture"));
 		Assert.Equal(0.25f, XShaderTextureColorBlender.GetOpacity(image.material));
+		Assert.Equal(new Color(1f, 1f, 1f, 0f), XShaderTextureColorBlender.GetBlendingColor(other));
+		Assert.Equal(1f, XShaderTextureColorBlender.GetOpacity(other.material));
 
 		SpriteRenderer renderer = new GameObject("Castle").AddComponent<SpriteRenderer>();
 		XShaderTextureColorBlender.SetMaterial(renderer);
@@ -261,6 +265,49 @@ public class FrameworkClassTests
 		Engine.RunSeconds(1f);
 		Assert.False(animation.active);
 		Assert.False(image.enabled);
+	}
+
+	[Fact]
+	public void AnObjectMadeWhileUpdatesAndTouchesArePausedStaysPaused()
+	{
+		GameHost.Start();
+		XMonoObjectManager.Instance.UpdateValid(false);
+		XMonoObjectManager.Instance.TouchValid(false);
+		XMonoObject made = new GameObject().AddComponent<XMonoObject>();
+		Assert.False(made.UpdateValid());
+		Assert.False(made.TouchValid());
+	}
+
+	[Fact]
+	public void SoundSourcesAreHandedOutOnceAndAPausedSoundKeepsItsSource()
+	{
+		GameHost.Start();
+		XSoundManager sounds = XSingletonMonoObject<XSoundManager>.Instance;
+		sounds.Stop();
+		for (int identifier = 100; identifier < 136; identifier++)
+		{
+			sounds.RegisterAudioClip(identifier, new AudioClip("Clip" + identifier, identifier == 131 ? 0.1f : 60f));
+		}
+		// all 32 sources: one sound ends, then is stopped
+		for (int identifier = 100; identifier < 131; identifier++)
+		{
+			sounds.Play(identifier, true);
+		}
+		XSoundController ended = sounds.Play(131, false);
+		Engine.RunSeconds(0.5f);
+		ended.Stop();
+		sounds.Play(132, true);
+		sounds.Play(133, true);
+		Assert.True(sounds.Playing(132));
+		// no source free: the oldest one is taken, once
+		sounds.Play(134, true);
+		Assert.True(sounds.Playing(133));
+
+		XSoundController paused = sounds.Play(135, true);
+		paused.Pause();
+		Engine.RunFrame();
+		Assert.True(paused.Paused());
+		Assert.True(sounds.Playing(135));
 	}
 
 	[Fact]
