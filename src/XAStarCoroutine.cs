@@ -219,10 +219,12 @@ public class XAStarCoroutine : XSingletonMonoObject<XAStarCoroutine> {
 					nodeDictionaryClosed.Remove(iNodeLinked);
 				}
 
-				// Add iNodeLInked if it do not exists in nodeListOpened
-				if (!NodeListOpened_Exists(iNodeLinked)) {
-					NodeListOpened_Add(nodeLinked);
+				// Add iNodeLInked to nodeListOpened, again under its new cost if it already exists there
+				if (NodeListOpened_Exists(iNodeLinked)) {
+					nodeListOpenedKeyCost.RemoveAt(nodeListOpenedKeyCost.IndexOfValue(nodeLinked));
+					nodeListOpenedKeyINode.Remove(iNodeLinked);
 				}
+				NodeListOpened_Add(nodeLinked);
 			}
 
 			nodeDictionaryClosed.Add(nodeBest.iNode, nodeBest);

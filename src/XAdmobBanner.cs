@@ -55,7 +55,7 @@ public class XAdmobBanner : XSingleton<XAdmobBanner> {
 	}
 
 	public void ShowAds() {
-		float scaleFactor = Screen.dpi / 160;
+		float scaleFactor = Screen.dpi > 0 ? Screen.dpi / 160 : 1f;
 
 		float bannerWidth = Screen.width * 0.9f;
 		float bannerHeight = Screen.height * 0.12f;

@@ -11,6 +11,8 @@ public class XAdmobInterstitial : XSingletonMonoObject<XAdmobInterstitial> {
 	public bool autoShowValid { get; private set; }
 	public double autoShowTimeInterval { get; private set; }
 	bool closeRequested;
+	bool doReload;
+	float reloadTimer;
 
 	public bool active { get; private set; }
 
@@ -54,6 +56,13 @@ public class XAdmobInterstitial : XSingletonMonoObject<XAdmobInterstitial> {
 		if (!active) {
 			return;
 		}
+		if (doReload) {
+			reloadTimer += Time.deltaTime;
+			if (reloadTimer >= 15f) {
+				doReload = false;
+				LoadAd();
+			}
+		}
 		idleTime += Time.deltaTime;
 		if (idleTime > 100000000000) {
 			idleTime = 100000000000;
@@ -94,7 +103,8 @@ public class XAdmobInterstitial : XSingletonMonoObject<XAdmobInterstitial> {
 
 	private void HandleAdFailedToLoad(object sender, EventArgs args) {
 		MonoBehaviour.print("HandleAdLoaded event received.");
-		LoadAd();
+		doReload = true;
+		reloadTimer = 0f;
 		idleTime = idleTime * 0.8f;
 	}
 

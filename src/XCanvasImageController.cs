@@ -37,11 +37,11 @@ public class XCanvasImageController : MonoBehaviour {
 	}
 
 	public void FlipHorizontal() {
-		image.transform.localScale = XVector2Helper.Create(image.transform.localScale.x * -1f, image.transform.localScale.y);
+		image.transform.localScale = new Vector3(image.transform.localScale.x * -1f, image.transform.localScale.y, image.transform.localScale.z);
 	}
 
 	public void FlipVertical() {
-		image.transform.localScale = XVector2Helper.Create(image.transform.localScale.x, image.transform.localScale.y * -1f);
+		image.transform.localScale = new Vector3(image.transform.localScale.x, image.transform.localScale.y * -1f, image.transform.localScale.z);
 	}
 
 	public void InteractUserInput(bool interactable) {

@@ -19,6 +19,6 @@ public class XMonoUIObject : XMonoObject
 
         rectTransform.anchoredPosition = XVector2Helper.Create(0.0f);
 
-        rectTransform.localScale = XVector2Helper.Create(1.0f);
+        rectTransform.localScale = Vector3.one;
     }
 }

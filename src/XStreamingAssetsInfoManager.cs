@@ -59,6 +59,7 @@ public class XStreamingAssetsInfoManager : XSingletonMonoObject<XStreamingAssets
 		while (www.isDone == false) { }
 
 		memoryStream.Write(www.bytes);
+		www.Dispose();
 		memoryStream.Position = 0;
 		return memoryStream;
 	}

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public sealed class WWW
+	public sealed class WWW : IDisposable
 	{
 		public WWW(string url)
 		{
@@ -23,5 +23,7 @@ namespace UnityEngine
 		public float progress { get { return 1f; } }
 		public int size { get { return bytes.Length; } }
 		public int bytesDownloaded { get { return bytes.Length; } }
+		// the stand-in holds no native buffer to release
+		public void Dispose() { }
 	}
 }
