@@ -30,19 +30,33 @@ public static class HostCommands
 			return "";
 		}
 		string message = "";
+		KeyCode key;
+		float x, y;
 		switch (words[0])
 		{
 		case "click":
 			message = Click(words);
 			break;
 		case "key":
-			Engine.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+			if (words.Length < 2 || !Enum.TryParse(words[1], true, out key))
+			{
+				return "usage: key NAME (a KeyCode)\n";
+			}
+			Engine.KeyDown(key);
 			break;
 		case "touch":
-			Engine.Touch(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+			if (words.Length < 3 || !Number(words[1], out x) || !Number(words[2], out y))
+			{
+				return "usage: touch X Y\n";
+			}
+			Engine.Touch(x, y);
 			break;
 		case "wait":
-			Engine.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
+			if (words.Length < 2 || !Number(words[1], out x))
+			{
+				return "usage: wait SECONDS\n";
+			}
+			Engine.RunSeconds(x);
 			break;
 		case "images":
 			return Images();
@@ -54,6 +68,11 @@ public static class HostCommands
 		}
 		Engine.RunSeconds(1.0f);
 		return message + Engine.ScreenText();
+	}
+
+	static bool Number(string word, out float value)
+	{
+		return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 	}
 
 	static string Click(string[] words)
@@ -85,7 +104,14 @@ public static class HostCommands
 			if (words.Length > 3)
 			{
 				Type type = method.GetParameters()[0].ParameterType;
-				arguments = new object[] { type.IsEnum ? Enum.Parse(type, words[3], true) : Convert.ChangeType(words[3], type, CultureInfo.InvariantCulture) };
+				try
+				{
+					arguments = new object[] { type.IsEnum ? Enum.Parse(type, words[3], true) : Convert.ChangeType(words[3], type, CultureInfo.InvariantCulture) };
+				}
+				catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
+				{
+					return "bad argument " + words[3] + " for " + words[2] + "\n";
+				}
 			}
 			method.Invoke(component, arguments);
 			return "";

@@ -77,6 +77,17 @@ public class MainMenuTests
 	}
 
 	[Fact]
+	public void AHostCommandWithAMissingOrBadValueIsRefusedAndTheHostGoesOn()
+	{
+		GameHost.Start();
+		Assert.Equal("usage: key NAME (a KeyCode)\n", GameHost.Run("key"));
+		Assert.Equal("usage: touch X Y\n", GameHost.Run("touch 10"));
+		Assert.Equal("usage: wait SECONDS\n", GameHost.Run("wait soon"));
+		Assert.StartsWith("bad argument first for OnButtonScenarioClicked", GameHost.Run("click SceneMainMenuManager OnButtonNewGameClicked", "click SceneSelectScenarioManager OnButtonScenarioClicked first"));
+		Assert.StartsWith("scenes: SceneSelectScenario\n", GameHost.Run("wait 1"));
+	}
+
+	[Fact]
 	public void BackOnTheMainMenuEndsTheGame()
 	{
 		GameHost.Start();
