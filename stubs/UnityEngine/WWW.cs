@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		public WWW(string url)
 		{
