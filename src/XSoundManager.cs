@@ -87,7 +87,7 @@ public class XSoundManager : XSingletonMonoObject<XSoundManager>, XSoundControll
 		XSoundController soundController = GetUsableSoundController();
 		soundController.SetAudioClip(audioClip);
 
-		if (soundController.Playing() == true)
+		if (soundController.Playing() == true || soundController.Paused() == true)
 		{
 			soundController.Stop();
 		}

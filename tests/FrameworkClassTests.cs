@@ -308,6 +308,18 @@ public class FrameworkClassTests
 		Engine.RunFrame();
 		Assert.True(paused.Paused());
 		Assert.True(sounds.Playing(135));
+
+		// the oldest source is paused when it is taken: it is stopped first, so it is listed once
+		sounds.Stop();
+		XSoundController oldest = sounds.Play(100, true);
+		oldest.Pause();
+		for (int identifier = 101; identifier < 132; identifier++)
+		{
+			sounds.Play(identifier, true);
+		}
+		Assert.Same(oldest, sounds.Play(132, true));
+		oldest.Stop();
+		Assert.False(sounds.Playing(132));
 	}
 
 	[Fact]
