@@ -111,7 +111,7 @@ public static class SceneTable
 		Make<CastleSpriteManager>(manager =>
 		{
 			manager.castleBaseSprite = new Sprite("CastleBase");
-			manager.castleSpriteArray = Sprites("Castle", ((int)ScriptDefinition.THEKING_CITY_CASTLE_SIZE.THEKING_CITY_CASTLE_SIZE_LARGE + 1) * 3);
+			manager.castleSpriteArray = Sprites("Castle", ((int)ScriptDefinition.THEKING_CITY_CASTLE_SIZE.THEKING_CITY_CASTLE_SIZE_LARGE + 1) * Count(typeof(CastleController.CursorColor)));
 			manager.castleEventSpriteArray = Sprites("CastleEvent", Count(typeof(CastleEventGenerator.Event)) - 2);
 		});
 		Make<NationFlagManager>(manager =>
@@ -155,8 +155,8 @@ public static class SceneTable
 		Make<EventPopupController>(popup => popup.titleSpriteArray = Sprites("EventTitle", Count(typeof(EventPopupController.TitleImage))));
 		Make<BattlePrepareCardController>(card =>
 		{
-			card.slotObjectArray = new GameObject[3];
-			for (int index = 0; index < 3; index++)
+			card.slotObjectArray = new GameObject[(int)ArmyInfo.Type.Max];
+			for (int index = 0; index < card.slotObjectArray.Length; index++)
 			{
 				ArmyInfo.Type armyType = (ArmyInfo.Type)index;
 				card.slotObjectArray[index] = Make<BattlePrepareCardSlot>(slot => slot.armyType = armyType, "Slot" + armyType, card.transform).gameObject;
