@@ -23,9 +23,9 @@ public class XAdmobInterstitial : XSingletonMonoObject<XAdmobInterstitial> {
 		LoadAd();
 	}
 
-	public void AutoShow(bool active, double autoShowTimeInterval) {
+	public void AutoShow(bool autoShowValid, double autoShowTimeInterval) {
 		idleTime = 0;
-		this.autoShowValid = active;
+		this.autoShowValid = autoShowValid;
 		this.autoShowTimeInterval = autoShowTimeInterval;
 	}
 

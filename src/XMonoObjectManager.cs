@@ -18,25 +18,25 @@ public class XMonoObjectManager : XSingleton<XMonoObjectManager>
 
     List<XMonoObject> objectList = new List<XMonoObject>();
 
-    public void Register(XMonoObject XMonoObject)
+    public void Register(XMonoObject monoObject)
     {
         CheckValid();
-        objectList.AddIfDoesNotContain(XMonoObject);
+        objectList.AddIfDoesNotContain(monoObject);
     }
 
-    public void Unregister(XMonoObject XMonoObject)
+    public void Unregister(XMonoObject monoObject)
     {
         CheckValid();
-        objectList.Remove(XMonoObject);
+        objectList.Remove(monoObject);
     }
 
     public void UpdateValid(bool updateValid)
     {
         CheckValid();
 
-        foreach (XMonoObject XMonoObject in objectList)
+        foreach (XMonoObject monoObject in objectList)
         {
-            XMonoObject.UpdateValid(updateValid);
+            monoObject.UpdateValid(updateValid);
         }
 
         this.updateValid = updateValid;
@@ -53,9 +53,9 @@ public class XMonoObjectManager : XSingleton<XMonoObjectManager>
     {
         CheckValid();
 
-        foreach (XMonoObject XMonoObject in objectList)
+        foreach (XMonoObject monoObject in objectList)
         {
-            XMonoObject.TouchValid(touchValid);
+            monoObject.TouchValid(touchValid);
         }
 
         this.touchValid = touchValid;

@@ -40,9 +40,9 @@ public class XSoundManager : XSingletonMonoObject<XSoundManager>, XSoundControll
 		return mute;
 	}
 
-	public void Mute(bool flag)
+	public void Mute(bool mute)
 	{
-		if (flag == true)
+		if (mute == true)
 		{
 			Stop();
 		}
@@ -50,13 +50,13 @@ public class XSoundManager : XSingletonMonoObject<XSoundManager>, XSoundControll
 		{
 		}
 
-		mute = flag;
+		this.mute = mute;
 	}
 
 	public void Stop()
 	{
-		List<XSoundController> soundControllerList = playingSoundControllerList.Clone();
-		foreach (var soundController in soundControllerList)
+		List<XSoundController> playingControllerList = playingSoundControllerList.Clone();
+		foreach (var soundController in playingControllerList)
 		{
 			soundController.Stop();
 		}
@@ -64,9 +64,9 @@ public class XSoundManager : XSingletonMonoObject<XSoundManager>, XSoundControll
 
 	public void Stop(int audioClipIdentifier)
 	{
-		List<XSoundController> soundControllerList = playingSoundControllerList.Clone();
+		List<XSoundController> playingControllerList = playingSoundControllerList.Clone();
 		AudioClip audioClip = audioClipDictionary[audioClipIdentifier];
-		foreach (var soundController in soundControllerList)
+		foreach (var soundController in playingControllerList)
 		{
 			if (soundController.audioClip == audioClip)
 			{

@@ -16,8 +16,8 @@ public class XSystemInfo
 	
 	public static string ProjectName()
 	{
-		string[] strs = Application.dataPath.Split('/');
-		string name = strs[strs.Length - 2];
+		string[] folderNames = Application.dataPath.Split('/');
+		string name = folderNames[folderNames.Length - 2];
 		return name;
 	}
 
