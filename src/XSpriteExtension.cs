@@ -28,14 +28,12 @@ public static class XSpriteExtension
 
 	public static float SizeWidth(this Sprite thisSprite)
 	{
-		float sizeX = thisSprite.bounds.size.x;
-		return sizeX;
+		return thisSprite.bounds.size.x;
 	}
 
 	public static float SizeHeight(this Sprite thisSprite)
 	{
-		float sizeY = thisSprite.bounds.size.y;
-		return sizeY;
+		return thisSprite.bounds.size.y;
 	}
 
 	public static Vector2 Size(this Sprite thisSprite, Transform transform)

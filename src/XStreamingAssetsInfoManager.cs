@@ -68,14 +68,10 @@ public class XStreamingAssetsInfoManager : XSingletonMonoObject<XStreamingAssets
 
 	public XMemoryStream LoadFile(string fileName)
 	{
-		XMemoryStream memoryStream = null;
-		
 		XStreamingAssetsInfo info = GetInfo(fileName);
 
 		string filePath = Application.streamingAssetsPath+"/"+info.relativePath;
-		memoryStream = LoadFileFromPath(filePath);
-		
-		return memoryStream;
+		return LoadFileFromPath(filePath);
 	}
 	
 	//---

@@ -17,8 +17,7 @@ public class XSystemInfo
 	public static string ProjectName()
 	{
 		string[] folderNames = Application.dataPath.Split('/');
-		string name = folderNames[folderNames.Length - 2];
-		return name;
+		return folderNames[folderNames.Length - 2];
 	}
 
 	public static string ClientVersion()
