@@ -11,42 +11,42 @@ public class SceneOptionManager : XScene<SceneOptionManager>
 	
 	void UpdateButtonText()
 	{
-		string str = "Player AI Animation : ";
+		string playerAIAnimationText = "Player AI Animation : ";
 		if(XSingletonMonoObject<OptionManager>.Instance.playerAIAnimation)
 		{
-			str += "On";
+			playerAIAnimationText += "On";
 		}
 		else
 		{
-			str += "Off";
+			playerAIAnimationText += "Off";
 		}
-		transform.FindChildRecursively("ButtonPlayerAIAnimation").GetComponentInChildren<Text>().text = str;
+		transform.FindChildRecursively("ButtonPlayerAIAnimation").GetComponentInChildren<Text>().text = playerAIAnimationText;
 		
-		string str2 = "Enemy AI Animation : ";
+		string enemyAIAnimationText = "Enemy AI Animation : ";
 		if(XSingletonMonoObject<OptionManager>.Instance.enemyAIAnimation)
 		{
-			str2 += "On";
+			enemyAIAnimationText += "On";
 		}
 		else
 		{
-			str2 += "Off";
+			enemyAIAnimationText += "Off";
 		}
-		transform.FindChildRecursively("ButtonEnemyAIAnimation").GetComponentInChildren<Text>().text = str2;		
+		transform.FindChildRecursively("ButtonEnemyAIAnimation").GetComponentInChildren<Text>().text = enemyAIAnimationText;		
 		
-		string str3 = "AI Animation Speed : ";
-		str3 += XSingletonMonoObject<OptionManager>.Instance.aiAnimationSpeed.ToString();
-		transform.FindChildRecursively("ButtonAIAnimationSpeed").GetComponentInChildren<Text>().text = str3;
+		string aiAnimationSpeedText = "AI Animation Speed : ";
+		aiAnimationSpeedText += XSingletonMonoObject<OptionManager>.Instance.aiAnimationSpeed.ToString();
+		transform.FindChildRecursively("ButtonAIAnimationSpeed").GetComponentInChildren<Text>().text = aiAnimationSpeedText;
 		
-		string str4 = "Sound : ";
+		string soundText = "Sound : ";
 		if(XSingletonMonoObject<OptionManager>.Instance.sound)
 		{
-			str4 += "On";
+			soundText += "On";
 		}
 		else
 		{
-			str4 += "Off";
+			soundText += "Off";
 		}
-		transform.FindChildRecursively("ButtonSound").GetComponentInChildren<Text>().text = str4;
+		transform.FindChildRecursively("ButtonSound").GetComponentInChildren<Text>().text = soundText;
 	}
 
 	public void OnButtonPlayerAIAnimationClicked()
