@@ -14,16 +14,16 @@ public class SceneGameLoadManager : XScene<SceneGameLoadManager>
 		for (GameSaveDataManager.Slot slot = GameSaveDataManager.Slot.SlotAuto; slot < GameSaveDataManager.Slot.Max; ++slot)
 		{
 			GameSaveSlot saveSlot = XSingletonMonoObject<GameSaveDataManager>.Instance.SaveSlot(slot);
-			string str = saveSlot.SlotName() + " : ";
+			string buttonText = saveSlot.SlotName() + " : ";
 			if (saveSlot.SaveFileExists())
 			{
-				str += "Saved game";
+				buttonText += "Saved game";
 			}
 			else
 			{
-				str += "Empty";
+				buttonText += "Empty";
 			}
-			transform.FindChildRecursively("ButtonSlot" + (int)slot).GetComponentInChildren<Text>().text = str;
+			transform.FindChildRecursively("ButtonSlot" + (int)slot).GetComponentInChildren<Text>().text = buttonText;
 		}
 	}
 

@@ -14,16 +14,16 @@ public class SceneInGameMenuManager : XScene<SceneInGameMenuManager>
 		for (GameSaveDataManager.Slot slot = GameSaveDataManager.Slot.Slot0; slot < GameSaveDataManager.Slot.Max; ++slot)
 		{
 			GameSaveSlot saveSlot = XSingletonMonoObject<GameSaveDataManager>.Instance.SaveSlot(slot);
-			string str = "Save " + saveSlot.SlotName() + " : ";
+			string buttonText = "Save " + saveSlot.SlotName() + " : ";
 			if (saveSlot.SaveFileExists())
 			{
-				str += "Saved game";
+				buttonText += "Saved game";
 			}
 			else
 			{
-				str += "Empty";
+				buttonText += "Empty";
 			}
-			transform.FindChildRecursively("ButtonSaveSlot" + ((int)slot - (int)GameSaveDataManager.Slot.Slot0)).GetComponentInChildren<Text>().text = str;
+			transform.FindChildRecursively("ButtonSaveSlot" + ((int)slot - (int)GameSaveDataManager.Slot.Slot0)).GetComponentInChildren<Text>().text = buttonText;
 		}
 	}
 
