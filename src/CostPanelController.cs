@@ -78,11 +78,11 @@ public class CostPanelController : XMonoObject {
         if ( this.value > valueMax ) this.value = valueMax;
 
         // 텍스트
-        int tmpValue = this.value;
-        for ( int i = 0, tmp; i < 7; i ++ ) {
-            tmp = tmpValue % 10;
-            numberImageList[ i ].sprite = numberSpriteArray[ tmp ];
-            tmpValue /= 10;
+        int remainingValue = this.value;
+        for ( int i = 0, digit; i < 7; i ++ ) {
+            digit = remainingValue % 10;
+            numberImageList[ i ].sprite = numberSpriteArray[ digit ];
+            remainingValue /= 10;
         }
 
         if ( callEventListener == true ) {
