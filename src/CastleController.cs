@@ -46,8 +46,8 @@ public class CastleController : XMonoObject, CastleInfo.EventListener
         this.transform.AttachTo(castleLayerTransform);
         GetComponent<RectTransform>().localPosition =
             XVector2Helper.Create(
-                (float) (castleInfo.baseInfo.display_x + 5),
-                (float) (castleInfo.baseInfo.display_y - 3));
+                castleInfo.baseInfo.display_x + 5,
+                castleInfo.baseInfo.display_y - 3);
         EnableSprite(CastleSpriteManager.Current.CastleSprite(castleInfo.baseInfo.sizeCastle, (int)CursorColor.Gray));
         nationFlagController = (Instantiate(NationFlagManager.Current.flagPrefab) as GameObject).GetComponent<NationFlagController>();
         nationFlagController.name = castleInfo.baseInfo.name;
@@ -55,8 +55,8 @@ public class CastleController : XMonoObject, CastleInfo.EventListener
         nationFlagController.transform.AttachTo(nationFlagLayerTransform);
         UpdateFlagSpriteData();
         nationFlagController.GetComponent<RectTransform>().localPosition =
-            XVector2Helper.Create((float) (castleInfo.baseInfo.display_x + 10),
-                (float) (castleInfo.baseInfo.display_y + 18));
+            XVector2Helper.Create(castleInfo.baseInfo.display_x + 10,
+                castleInfo.baseInfo.display_y + 18);
     }
 
     protected override void OnAwake()
