@@ -25,7 +25,7 @@ public class ActionPointController : XMonoObject
 	public void Open(int actionPoint)
 	{
 		Active(true);
-		transform.GetComponentInChildren<Text>().text = ("Action Point : " + actionPoint);
+		transform.GetComponentInChildren<Text>().text = "Action Point : " + actionPoint;
 	}
 
 	public void Close()

@@ -134,14 +134,14 @@ public class CastleController : XMonoObject, CastleInfo.EventListener
 
         if (show == true)
         {
-            iconEvent.enabled = (true);
-            iconEvent.sprite = (CastleSpriteManager.Current.CastleEventSprite(castleInfo.eventType));
+            iconEvent.enabled = true;
+            iconEvent.sprite = CastleSpriteManager.Current.CastleEventSprite(castleInfo.eventType);
             iconEvent.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
             iconEventLastUpdateTime = Time.realtimeSinceStartup;
         }
         else
         {
-            iconEvent.enabled = (false);
+            iconEvent.enabled = false;
         }
     }
 
@@ -152,7 +152,7 @@ public class CastleController : XMonoObject, CastleInfo.EventListener
 
         if (!CastleManager.Current.castleIconValid)
         {
-            iconRuledByPlayer.enabled = (false);
+            iconRuledByPlayer.enabled = false;
             return;
         }
 
@@ -160,27 +160,27 @@ public class CastleController : XMonoObject, CastleInfo.EventListener
         {
             if (castleInfo.RuledByPlayer())
             {
-                iconRuledByPlayer.enabled = (true);
-                iconRuledByPlayer.sprite = (CastleManager.Current.spriteArrayIconPlayer[(int)CastleManager.IconPlayer.RuledByPlayer]);
+                iconRuledByPlayer.enabled = true;
+                iconRuledByPlayer.sprite = CastleManager.Current.spriteArrayIconPlayer[(int)CastleManager.IconPlayer.RuledByPlayer];
                 if (castleInfo.actionPoint > 0)
-                    iconRuledByPlayer.color = (XColorHelper.Create(1.0f, 1.0f, 1.0f, 1.0f));
+                    iconRuledByPlayer.color = XColorHelper.Create(1.0f, 1.0f, 1.0f, 1.0f);
                 else
-                    iconRuledByPlayer.color = (XColorHelper.Create(1.0f, 1.0f, 1.0f, 0.7f));
+                    iconRuledByPlayer.color = XColorHelper.Create(1.0f, 1.0f, 1.0f, 0.7f);
             }
             else if (castleInfo.heroInfoDictionary.Count > 0)
             {
-                iconRuledByPlayer.enabled = (true);
-                iconRuledByPlayer.sprite = (CastleManager.Current.spriteArrayIconPlayer[(int)CastleManager.IconPlayer.RuledByHero]);
-                iconRuledByPlayer.color = (XColorHelper.Create(1.0f, 1.0f, 1.0f, 0.7f));
+                iconRuledByPlayer.enabled = true;
+                iconRuledByPlayer.sprite = CastleManager.Current.spriteArrayIconPlayer[(int)CastleManager.IconPlayer.RuledByHero];
+                iconRuledByPlayer.color = XColorHelper.Create(1.0f, 1.0f, 1.0f, 0.7f);
             }
             else
             {
-                iconRuledByPlayer.enabled = (false);
+                iconRuledByPlayer.enabled = false;
             }
         }
         else
         {
-            iconRuledByPlayer.enabled = (false);
+            iconRuledByPlayer.enabled = false;
         }
     }
 
@@ -206,14 +206,14 @@ public class CastleController : XMonoObject, CastleInfo.EventListener
         CursorColor color,
         bool cursorAnimation)
     {
-        cursorEnabled = (true);
+        cursorEnabled = true;
         this.cursorAnimation = cursorAnimation;
         EnableSprite(CastleSpriteManager.Current.CastleSprite(castleInfo.baseInfo.sizeCastle, (int)color));
     }
 
     public void DisableCursor()
     {
-        cursorEnabled = (false);
+        cursorEnabled = false;
         DisableSprite();
     }
 
@@ -221,7 +221,7 @@ public class CastleController : XMonoObject, CastleInfo.EventListener
     {
         cursorSprite = sprite;
         GetComponent<Image>().color = XColorHelper.Create(GetComponent<Image>().color, 1.0f);
-        GetComponent<Image>().sprite = (sprite);
+        GetComponent<Image>().sprite = sprite;
     }
 
     void DisableSprite()
