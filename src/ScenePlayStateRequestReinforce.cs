@@ -137,7 +137,7 @@ public class ScenePlayStateRequestReinforce : ScenePlayFSMState
 			break;
 		default:
 			OnSubStateExit ();
-			OnSubStateEnter ((SubState)((int)subState - 1));
+			OnSubStateEnter (subState - 1);
 			break;
 		}
 	}
@@ -159,7 +159,7 @@ public class ScenePlayStateRequestReinforce : ScenePlayFSMState
 			break;
 		default:
 			OnSubStateExit ();
-			OnSubStateEnter ((SubState)((int)subState + 1));
+			OnSubStateEnter (subState + 1);
 			break;
 		}
 	}

@@ -44,7 +44,7 @@ public class ScenePlayStateShowBattleOnMap : ScenePlayFSMState
 		switch (subState) {
 		default:
 			OnSubStateExit ();
-			OnSubStateEnter ((SubState)((int)subState + 1));
+			OnSubStateEnter (subState + 1);
 			break;
 		}
 	}

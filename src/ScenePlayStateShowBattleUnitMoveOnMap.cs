@@ -51,7 +51,7 @@ public class ScenePlayStateShowBattleUnitMoveOnMap : ScenePlayFSMState
 			break;
 		default:
 			OnSubStateExit ();
-			OnSubStateEnter ((SubState)((int)subState + 1));
+			OnSubStateEnter (subState + 1);
 			break;
 		}
 	}

@@ -131,7 +131,7 @@ public class ScenePlayStateSubCommandMilitaryMove : ScenePlayFSMState
 			case SubState.SelectArmyLancerAmount:
 			case SubState.SelectArmyKnightAmount:
 			{
-				armyInfoList[((int)subState) - 2].amount = (int)controller.value;
+				armyInfoList[((int)subState) - 2].amount = controller.value;
 				armyInfoList[((int)subState) - 2].training = castleProcessing.castleInfo.armyInfoList[((int)subState) - 2].training;
 				WarInfoCardController.Current.Open(castleProcessing, castleDestination, armyInfoList);
 				
@@ -252,7 +252,7 @@ public class ScenePlayStateSubCommandMilitaryMove : ScenePlayFSMState
 				CostPanelController.Current.Open("How many soldiers?\nMax " + unitNameStr + " : " + unitMaxValue.ToString(), newArmyInfo.amount, 0, unitMaxValue);
 				
 				// must be least 1 member
-				if ((int)subState < ((int)SubState.SelectArmyKnightAmount) || ArmyInfo.TotalAmount(armyInfoList) > 0)
+				if (subState < SubState.SelectArmyKnightAmount || ArmyInfo.TotalAmount(armyInfoList) > 0)
 				{					
 					ButtonConfirmController.Current.Open();
 				}
