@@ -228,7 +228,7 @@ public class ScenePlayStateSubCommandMilitaryMove : ScenePlayFSMState
 				
 				// create army amount controller
 				armyInfoList = new List<ArmyInfo>();
-				for (int i = 0; i < 3; ++i)
+				for (int i = 0; i < (int)ArmyInfo.Type.Max; ++i)
 				{
 					armyInfoList.AddEmptyData().type = (ArmyInfo.Type)i;
 				}

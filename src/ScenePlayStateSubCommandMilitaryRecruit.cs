@@ -32,13 +32,13 @@ public class ScenePlayStateSubCommandMilitaryRecruit : ScenePlayFSMState
     // Initial settings
     castleProcessing = (CastleController)args[0];
     recruitArmyList = new List<ArmyInfo>();
-    for (int index = 0; index < 3; ++index)
+    for (int index = 0; index < (int)ArmyInfo.Type.Max; ++index)
     {      
       ArmyInfo info = recruitArmyList.AddEmptyData();
       info.type = (ArmyInfo.Type)index;
       info.training = 0;
     }
-    costArray = new int[3];
+    costArray = new int[(int)ArmyInfo.Type.Max];
     subState = SubState.None;
 
     MoveForwardNextSubState();
@@ -195,7 +195,7 @@ public class ScenePlayStateSubCommandMilitaryRecruit : ScenePlayFSMState
   private int TotalCostWithout(ArmyInfo.Type armyTypeToExclude)
   {
     int total = 0;
-    for(int index =0; index < 3; ++index)
+    for(int index =0; index < (int)ArmyInfo.Type.Max; ++index)
     {
       if (index == (int)armyTypeToExclude)
       {
