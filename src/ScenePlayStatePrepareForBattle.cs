@@ -270,17 +270,17 @@ public class ScenePlayStatePrepareForBattle : ScenePlayFSMState {
 				var heroIdentifierList = this.castleProcessing.castleInfo.heroInfoDictionary.KeysToList();
 				heroIdentifierList.Remove(BattlePrepareCardController.Current.CommanderIdentifierList());
 
-				var slotHero = BattlePrepareCardController.Current.GetArmyInfo(this.armyTypeSelected);
-				this.commanderIdentifierSelected = slotHero.commanderIdentifier;
+				var slotArmyInfo = BattlePrepareCardController.Current.GetArmyInfo(this.armyTypeSelected);
+				this.commanderIdentifierSelected = slotArmyInfo.commanderIdentifier;
 
-				if (slotHero.HasCommander()) {
-					heroIdentifierList.Add(slotHero.commanderIdentifier);
+				if (slotArmyInfo.HasCommander()) {
+					heroIdentifierList.Add(slotArmyInfo.commanderIdentifier);
 				}
 
 				foreach (int heroIdentifier in heroIdentifierList) {
 					var slot = CommonScrollListController.Current.AddHero(heroIdentifier);
 					
-					if (heroIdentifier == slotHero.commanderIdentifier) {
+					if (heroIdentifier == slotArmyInfo.commanderIdentifier) {
 						slot.SetSelected(true);					
 					} else {
 						slot.SetSelected(false);
