@@ -214,13 +214,13 @@ public class ScenePlayStateSubCommandMilitaryRecruit : ScenePlayFSMState
 
   private void UpdateCommandInfoCard()
   {
-    int tempLoyalty = castleProcessing.castleInfo.parameterInfo.loyalty;
+    int loyaltyAfterRecruit = castleProcessing.castleInfo.parameterInfo.loyalty;
     if (TotalAmount() > 0)
     {
-      tempLoyalty = castleProcessing.castleInfo.parameterInfo.loyalty - ArmyInfo.RecruitLoyaltyPenalty();
-      if (tempLoyalty < 0)
+      loyaltyAfterRecruit = castleProcessing.castleInfo.parameterInfo.loyalty - ArmyInfo.RecruitLoyaltyPenalty();
+      if (loyaltyAfterRecruit < 0)
       {
-        tempLoyalty = 0;
+        loyaltyAfterRecruit = 0;
       }
     }
 
@@ -233,7 +233,7 @@ public class ScenePlayStateSubCommandMilitaryRecruit : ScenePlayFSMState
       (castleProcessing.castleInfo.ArmyAmount() + TotalAmount()).ToString() + " / " + (castleProcessing.castleInfo.parameterInfo.recruit - TotalAmount()).ToString(),
       "Gold : ",
       (castleProcessing.castleInfo.parameterInfo.gold - TotalCost()).ToString(),
-      "Loyalty", tempLoyalty.ToString());
+      "Loyalty", loyaltyAfterRecruit.ToString());
   }
 
   public override void OnStateCostPanelValueChanged(CostPanelController controller)
