@@ -132,7 +132,7 @@ public class ScenePlayFSMState
 		AudioClipManager.Current.Play(AudioClipManager.AudioClipIdentifier.UISelect);
 	}
 	
-	public virtual void OnStateButtonTurnoverClicked()
+	public virtual void OnStateButtonTurnOverClicked()
 	{
 		AudioClipManager.Current.Play(AudioClipManager.AudioClipIdentifier.UISelect);
 	}

@@ -423,7 +423,7 @@ public class ScenePlayManager : XScene<ScenePlayManager>,
 
     public void ButtonTurnOverController_Event_Clicked(ButtonTurnOverController controller)
     {
-        this.currentStateProcessor.OnStateButtonTurnoverClicked();
+        this.currentStateProcessor.OnStateButtonTurnOverClicked();
     }
 
     public void ButtonOptionController_Event_Clicked(ButtonOptionController controller)

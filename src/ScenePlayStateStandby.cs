@@ -39,9 +39,9 @@ public class ScenePlayStateStandby : ScenePlayFSMState
 		}
 	}
 
-	public override void OnStateButtonTurnoverClicked ()
+	public override void OnStateButtonTurnOverClicked ()
 	{
-		base.OnStateButtonTurnoverClicked ();
+		base.OnStateButtonTurnOverClicked ();
 
         XSingletonMonoObject<GameSaveDataManager>.Instance.SaveSlot(GameSaveDataManager.Slot.SlotAuto).Save(MapController.Current.gameInfo);
 
