@@ -88,7 +88,7 @@ public class ScenePlayManager : XScene<ScenePlayManager>,
     private StateStack stateStack;
 
     public CastleController castleToCommand { get; private set; }
-    public new ScenePlayFSMState.State currentState { get; private set; }
+    public ScenePlayFSMState.State currentState { get; private set; }
 
     protected override void OnAwake()
     {
