@@ -131,8 +131,8 @@ public class ScenePlayStateSubCommandMilitaryMove : ScenePlayFSMState
 			case SubState.SelectArmyLancerAmount:
 			case SubState.SelectArmyKnightAmount:
 			{
-				armyInfoList[((int)subState) - 2].amount = controller.value;
-				armyInfoList[((int)subState) - 2].training = castleProcessing.castleInfo.armyInfoList[((int)subState) - 2].training;
+				armyInfoList[((int)subState) - (int)SubState.SelectArmyInfantryAmount].amount = controller.value;
+				armyInfoList[((int)subState) - (int)SubState.SelectArmyInfantryAmount].training = castleProcessing.castleInfo.armyInfoList[((int)subState) - (int)SubState.SelectArmyInfantryAmount].training;
 				WarInfoCardController.Current.Open(castleProcessing, castleDestination, armyInfoList);
 				
 				if (subState == SubState.SelectArmyKnightAmount)
@@ -243,8 +243,8 @@ public class ScenePlayStateSubCommandMilitaryMove : ScenePlayFSMState
 				
 				WarInfoCardController.Current.Open(castleProcessing, castleDestination, armyInfoList);
 				
-				ArmyInfo baseArmyInfo = castleProcessing.castleInfo.GetArmyInfo((ArmyInfo.Type)((int)subState - 2));
-				ArmyInfo newArmyInfo = armyInfoList[(int)subState - 2];
+				ArmyInfo baseArmyInfo = castleProcessing.castleInfo.GetArmyInfo((ArmyInfo.Type)((int)subState - (int)SubState.SelectArmyInfantryAmount));
+				ArmyInfo newArmyInfo = armyInfoList[(int)subState - (int)SubState.SelectArmyInfantryAmount];
 				
 				string unitNameStr = baseArmyInfo.ArmyName();
 				int unitMaxValue = baseArmyInfo.amount;
