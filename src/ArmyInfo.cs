@@ -411,7 +411,7 @@ public class ArmyInfo : IXMemoryStream
         {
             float abilityFactor = 0.5f;
 
-            value *= 1.0f + ((float)ScriptHero.Instance.Get(commanderIdentifier).Ability(ScriptDefinition.THEKING_HERO_ABILITY_TYPE.THEKING_HERO_ABILITY_TYPE_WAR) / 100.0f) * abilityFactor;
+            value *= 1.0f + (ScriptHero.Instance.Get(commanderIdentifier).Ability(ScriptDefinition.THEKING_HERO_ABILITY_TYPE.THEKING_HERO_ABILITY_TYPE_WAR) / 100.0f) * abilityFactor;
         }
 
         training += (int)value;

@@ -2199,7 +2199,7 @@ public class CastleInfo
 		
 		if(commanderIdentifier != 0)
 		{
-			result *= (1.0f + ((float)XSingletonMonoObject<ScriptHero>.Instance.Get(commanderIdentifier).Ability(ScriptDefinition.THEKING_HERO_ABILITY_TYPE.THEKING_HERO_ABILITY_TYPE_INT)/100.0f) * 0.5f);
+			result *= (1.0f + (XSingletonMonoObject<ScriptHero>.Instance.Get(commanderIdentifier).Ability(ScriptDefinition.THEKING_HERO_ABILITY_TYPE.THEKING_HERO_ABILITY_TYPE_INT)/100.0f) * 0.5f);
 		}
 		
 		return (int)result;
@@ -2452,7 +2452,7 @@ public class CastleInfo
 		
 		int amountGrowth = (int)(this.parameterInfo.population * rateArray[(int)MapController.Current.gameInfo.populationGrowth]);
 
-		amountGrowth = (int)(((float)amountGrowth) * LoyaltyRate());
+		amountGrowth = (int)(amountGrowth * LoyaltyRate());
 
 		if(amountGrowth == 0)
 		{
@@ -2967,7 +2967,7 @@ public class CastleInfo
 
 		memoryStream.Write((int)this.eventType);
 		memoryStream.Write(this.eventTurn);
-		memoryStream.Write((IXMemoryStream)this.parameterInfo);
+		memoryStream.Write(this.parameterInfo);
 	}
 	
 	public void								ReadFrom								(XMemoryStream memoryStream)

@@ -107,7 +107,7 @@ public class LordInfo : IXMemoryStream
 
 	public static int IncreaseFriendship(int lordSenderIdentifier, int lordReceiverIdentifier, int gold, int heroMessengerIdentifier)
 	{
-		float friendship = 10f + ((float)gold / 5f);
+		float friendship = 10f + (gold / 5f);
 		float heroCharmMaxFriendship = 5f;
 
 		if (lordSenderIdentifier != MapController.Current.gameInfo.playerLordIdentifier
