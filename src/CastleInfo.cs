@@ -2785,8 +2785,6 @@ public class CastleInfo
 
 		foreach(CastleInfo castleInfo in castleInfoListEnemy)
 		{
-			PathToOtherCastle pathTo = this.pathToOtherCastleDictionary[castleInfo.identifier];
-
 			result.Add(this.pathToOtherCastleDictionary[castleInfo.identifier].castleInfoPath.Count, castleInfo);
 		}
 		

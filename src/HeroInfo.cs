@@ -41,13 +41,11 @@ public class HeroInfo : IXMemoryStream
 			if( MapController.Current.gameInfo.GetCastle(castleIdentifier).RuledByPlayer() ) {
 				return messageList.GetRandomItem();
 			} else {
-				string message = "My lord" + "\n" + "Castle " + MapController.Current.gameInfo.GetCastle(castleIdentifier).baseInfo.name + " has recruited " + MapController.Current.gameInfo.heroInfoDictionary[targetHeroIdentifier].name + "!";
-				return message;
+				return "My lord" + "\n" + "Castle " + MapController.Current.gameInfo.GetCastle(castleIdentifier).baseInfo.name + " has recruited " + MapController.Current.gameInfo.heroInfoDictionary[targetHeroIdentifier].name + "!";
 			}
 
 		} else {
-			string message = MapController.Current.gameInfo.GetLordInfo( MapController.Current.gameInfo.GetCastle(castleIdentifier).heroLordIdentifier ).GetHeroInfo().name + " has recruited " + MapController.Current.gameInfo.heroInfoDictionary[targetHeroIdentifier].name + ".";
-			return message;
+			return MapController.Current.gameInfo.GetLordInfo( MapController.Current.gameInfo.GetCastle(castleIdentifier).heroLordIdentifier ).GetHeroInfo().name + " has recruited " + MapController.Current.gameInfo.heroInfoDictionary[targetHeroIdentifier].name + ".";
 		}
 	}
 
