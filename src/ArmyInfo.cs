@@ -276,7 +276,7 @@ public class ArmyInfo : IXMemoryStream
 
     public static float AverageTraining(List<ArmyInfo> armyList)
     {
-        float averageTIR = 0;
+        float averageTraining = 0;
         int totalAmount = TotalAmount(armyList);
         bool maxTraining = true;
 
@@ -287,7 +287,7 @@ public class ArmyInfo : IXMemoryStream
 
         foreach (ArmyInfo army in armyList)
         {
-            averageTIR += (float)army.training * army.amount / totalAmount;
+            averageTraining += (float)army.training * army.amount / totalAmount;
             if (army.training < TrainingMaxValue())
                 maxTraining = false;
         }
@@ -295,7 +295,7 @@ public class ArmyInfo : IXMemoryStream
         if (maxTraining)
             return TrainingMaxValue();
 
-        return averageTIR;
+        return averageTraining;
     }
         
     public static void Merge(ArmyInfo armyDestination, ArmyInfo armySource)

@@ -408,9 +408,9 @@ public class GameInfo : IXMemoryStream
 		List<CastleInfo> resultList = new List<CastleInfo>();
 
 		foreach( var each in castleInfoListOfLord ) {
-			foreach( var each2 in each.linkedCastleInfoList ) {
-				if( each2.BelongToAnyKingdom() ) continue;
-				linkedCastleInfoList.AddIfDoesNotContain(each2);
+			foreach( var linkedCastleInfo in each.linkedCastleInfoList ) {
+				if( linkedCastleInfo.BelongToAnyKingdom() ) continue;
+				linkedCastleInfoList.AddIfDoesNotContain(linkedCastleInfo);
 			}
 		}
 
