@@ -140,13 +140,13 @@ public class BattleUnit
     {
         float result = 0f;
 
-        bool isTherePower = true;
+        bool hasFood = true;
         if (foodRemaining == 0)
-            isTherePower = false;
+            hasFood = false;
 
         foreach (var item in armyInfoList)
         {
-            result += item.Power(isTherePower, true);
+            result += item.Power(hasFood, true);
         }
 
         if (hasCastleWall)

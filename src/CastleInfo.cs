@@ -849,15 +849,15 @@ public class CastleInfo
 		
 		if(!AI_InDanger() && AI_PreparingAttack() && !AI_NeedMoreFood())
 		{
-			List<CastleInfo> castleInfoListSortedCorrectnessRatio = AI_CreateAttackSuccessRatioToLinkedCastleInfoListSorted();
+			List<CastleInfo> castleInfoListSortedBySuccessRatio = AI_CreateAttackSuccessRatioToLinkedCastleInfoListSorted();
 
-			CastleInfo castleInfoTarget = castleInfoListSortedCorrectnessRatio.FirstItem();
+			CastleInfo castleInfoTarget = castleInfoListSortedBySuccessRatio.FirstItem();
 
-			while(castleInfoListSortedCorrectnessRatio.Count > 0)
+			while(castleInfoListSortedBySuccessRatio.Count > 0)
 			{
-				castleInfoTarget = castleInfoListSortedCorrectnessRatio.FirstItem();
+				castleInfoTarget = castleInfoListSortedBySuccessRatio.FirstItem();
 
-				castleInfoListSortedCorrectnessRatio.RemoveFirstItem();
+				castleInfoListSortedBySuccessRatio.RemoveFirstItem();
 
 				if(this.AI_AttackSuccessRatio(castleInfoTarget) < 1.0f)
 				{
@@ -1086,8 +1086,8 @@ public class CastleInfo
 			
 			foreach(ArmyInfo armyInfo in this.armyInfoList)
 			{
-				ArmyInfo returnValue = ArmyInfo.GetArmyOfType(resultArmyInfoList, armyInfo.type);
-				returnValue.amount = UnityEngine.Random.Range(armyInfo.amount/2, armyInfo.amount + 1);
+				ArmyInfo armyInfoToSend = ArmyInfo.GetArmyOfType(resultArmyInfoList, armyInfo.type);
+				armyInfoToSend.amount = UnityEngine.Random.Range(armyInfo.amount/2, armyInfo.amount + 1);
 			}
 			
 			return resultArmyInfoList;
@@ -1099,8 +1099,8 @@ public class CastleInfo
 
 			foreach(ArmyInfo armyInfo in this.armyInfoList)
 			{
-				ArmyInfo returnValue = ArmyInfo.GetArmyOfType(resultArmyInfoList, armyInfo.type);
-				returnValue.amount = UnityEngine.Random.Range(0, armyInfo.amount + 1);
+				ArmyInfo armyInfoToSend = ArmyInfo.GetArmyOfType(resultArmyInfoList, armyInfo.type);
+				armyInfoToSend.amount = UnityEngine.Random.Range(0, armyInfo.amount + 1);
 			}
 
 			Extract(resultArmyInfoList, false);
@@ -1429,14 +1429,14 @@ public class CastleInfo
 	{
 		List<CastleInfo> castleList = CreateLinkedCastleInfoListOfEnemy(false, true);
 		
-		SortedList<float, CastleInfo> correctnessRatioToLinkedCastle = new SortedList<float, CastleInfo>(new XComparerFloatDescendingOrder());
+		SortedList<float, CastleInfo> successRatioToLinkedCastle = new SortedList<float, CastleInfo>(new XComparerFloatDescendingOrder());
 		
 		foreach(CastleInfo castleTarget in castleList)
 		{
-			correctnessRatioToLinkedCastle.Add(AI_AttackSuccessRatio(castleTarget), castleTarget);
+			successRatioToLinkedCastle.Add(AI_AttackSuccessRatio(castleTarget), castleTarget);
 		}
 
-		return correctnessRatioToLinkedCastle.ValuesToList();
+		return successRatioToLinkedCastle.ValuesToList();
 	}
 
 	public float                                AI_AttackUnionPower             (CastleInfo attackTargetCastle)

@@ -214,9 +214,9 @@ public class LordInfo : IXMemoryStream
 	{
 		List<int> allianceLordIdentifierList = CreateAllianceLordIdentifierList();
 		List<CastleInfo> allianceCastleInfoList = new List<CastleInfo>();
-		foreach (int remainingAlliance in allianceLordIdentifierList)
+		foreach (int allianceLordIdentifier in allianceLordIdentifierList)
 		{
-			allianceCastleInfoList.Add(MapController.Current.gameInfo.GetLordInfo(remainingAlliance).CreateCastleInfoList());
+			allianceCastleInfoList.Add(MapController.Current.gameInfo.GetLordInfo(allianceLordIdentifier).CreateCastleInfoList());
 		}
 		return allianceCastleInfoList;
 	}
@@ -590,7 +590,7 @@ public class LordInfo : IXMemoryStream
 	public List<CastleInfo> AI_CreateNeedArmySupportToAttackCastleInfoListOfKingdom()
 	{
 		List<CastleInfo> castleInfoList = CreateCastleInfoList();
-		List<CastleInfo> needArmySupportToDefenseCastleInfoListOfKingdom = new List<CastleInfo>();
+		List<CastleInfo> needArmySupportToAttackCastleInfoListOfKingdom = new List<CastleInfo>();
 		foreach (CastleInfo info in castleInfoList)
 		{
 			if (info.LinkedToEnemyKingdom() == false)
@@ -598,9 +598,9 @@ public class LordInfo : IXMemoryStream
 			if (info.AI_PreparingAttack() == false)
 				continue;
 
-			needArmySupportToDefenseCastleInfoListOfKingdom.Add(info);
+			needArmySupportToAttackCastleInfoListOfKingdom.Add(info);
 		}
-		return needArmySupportToDefenseCastleInfoListOfKingdom;
+		return needArmySupportToAttackCastleInfoListOfKingdom;
 	}
 	#endregion
 }
