@@ -76,7 +76,7 @@ public class BattleUnitGroup
         castleReinforceCandidatesList.Remove(battleUnit.castleInfo);
     }
 
-    public int AliveAmryListCount()
+    public int AliveArmyListCount()
     {
         int result = 0;
 
@@ -129,8 +129,8 @@ public class BattleUnitGroup
         float power = Power();
 
         // 적이 남아 있는 동안 조각을 냄
-        int aliveUntis = target.AliveAmryListCount();
-        float damagePartialSplit = power / target.AliveAmryListCount();
+        int aliveUntis = target.AliveArmyListCount();
+        float damagePartialSplit = power / target.AliveArmyListCount();
         while (aliveUntis > 0)
         {
             // 0.5 ~ 1.0f사이 데미지 주기

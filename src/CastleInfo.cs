@@ -297,7 +297,7 @@ public class CastleInfo
 		this.eventListener.CastleInfo_Event_RuledByAI();
 	}
 	
-	public CastleInfo							CapitalOfKingdon			()
+	public CastleInfo							CapitalOfKingdom			()
 	{
 		if(!BelongToAnyKingdom())
 		{

@@ -92,7 +92,7 @@ public class ScenePlayStateSubCommandDiplomacyAlly : ScenePlayFSMState
             {
                 if (this.castleTargetCandidateList.Contains(castleController) == true)
                 {
-                    this.castleTarget = castleController.castleInfo.CapitalOfKingdon().GetEventListenerAs<CastleController>();
+                    this.castleTarget = castleController.castleInfo.CapitalOfKingdom().GetEventListenerAs<CastleController>();
 
                     this.MoveForwardNextSubState();
                 }

@@ -84,7 +84,7 @@ public class ScenePlayStateSubCommandDiplomacyCancelAlly : ScenePlayFSMState
 				if (this.castleTargetCandidateList.Contains(castleController) == true)
 				{
                     // Save target
-                    this.castleTarget = castleController.castleInfo.CapitalOfKingdon().GetEventListenerAs<CastleController>();
+                    this.castleTarget = castleController.castleInfo.CapitalOfKingdom().GetEventListenerAs<CastleController>();
 
 					// Move back to update CommonScrollListController
 					this.OnSubStateExit();
@@ -251,7 +251,7 @@ public class ScenePlayStateSubCommandDiplomacyCancelAlly : ScenePlayFSMState
             case SubState.ShowMoveAnimation:
             {
                 // Move self to kingdom
-                MoveUnitOnMapManager.Current.Create(this.castleProcessing, this.castleTarget.castleInfo.CapitalOfKingdon().GetEventListenerAs<CastleController>(), MoveUnitOnMapController.Type.Horseman);
+                MoveUnitOnMapManager.Current.Create(this.castleProcessing, this.castleTarget.castleInfo.CapitalOfKingdom().GetEventListenerAs<CastleController>(), MoveUnitOnMapController.Type.Horseman);
 
                 // Disable user's kingdom and kingdom of castle
                 CastleManager.Current.EnableCastleCursor(CastleController.CursorColor.Blue, false, CastleManager.Current.CreateCastleControllerList(this.castleProcessing.castleInfo.CreateCastleListOfKingdom(true)));

@@ -54,7 +54,7 @@ public class ScenePlayStateSubCommandDiplomacyGift : ScenePlayFSMState
 		case SubState.SelectTarget:
 			if (castleTargetCandidateList.Contains (castleController))
 			{
-				castleTarget = castleController.castleInfo.CapitalOfKingdon ().GetEventListenerAs<CastleController> ();
+				castleTarget = castleController.castleInfo.CapitalOfKingdom ().GetEventListenerAs<CastleController> ();
 				MoveForwardNextSubState ();
 			} else
 			{

@@ -41,7 +41,7 @@ public class ScenePlayStateSubCommandDiplomacyInfo : ScenePlayFSMState
 		case SubState.ShowLord:
 			if (castleTargetCandidateList.Contains (castleController))
 			{
-				castleClicked = castleController.castleInfo.CapitalOfKingdon ().GetEventListenerAs<CastleController> ();
+				castleClicked = castleController.castleInfo.CapitalOfKingdom ().GetEventListenerAs<CastleController> ();
 				OnSubStateExit ();
 				OnSubStateEnter (SubState.ShowLord);
 			}
