@@ -53,7 +53,7 @@ public class BattlePrepareCardController : XMonoObject
         Active(false);
     }
 
-    public void RegisterEvent(EventListener eventListener)
+    public void RegisterEventListener(EventListener eventListener)
     {
         this.eventListener = eventListener;
     }

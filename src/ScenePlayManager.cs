@@ -130,7 +130,7 @@ public class ScenePlayManager : XScene<ScenePlayManager>,
         MoveUnitOnMapManager.Current.RegisterEventListener(this);
         PopupWithTwoButtonsController.Current.RegisterEventListener(this);
         CommonScrollListController.Current.RegisterEventHandler(this);
-        BattlePrepareCardController.Current.RegisterEvent(this);
+        BattlePrepareCardController.Current.RegisterEventListener(this);
         BattleInfoCardManager.Current.RegisterEventListener(this);
         BattleResultController.Current.RegisterEventListener(this);
         AutoBattleController.Current.RegisterEventListener(this);
